@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ElevatorTrigger : MonoBehaviour {
+    public int thisFLoor = 1;
+
+    Elevator script;
+
+    void Start () {
+        // The Elevator must be on this trigger's parent.
+        script = transform.parent.GetComponent<Elevator>();
+    }
+
+    /// <summary>
+    /// Any 2D collider entering starts the move.
+    /// </summary>
+    void OnTriggerEnter2D(Collider2D c) {
+        script.GoToFloor(thisFLoor);
+    }
+}

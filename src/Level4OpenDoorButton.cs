@@ -1,0 +1,58 @@
+using UnityEngine;
+
+public class Level4OpenDoorButton : MonoBehaviour {
+	
+	[HideInInspector]
+	public bool canBePresed = true;
+	public BrokenDoor door;
+	Transform player;
+	PlayerMove playerMove;
+	public float closeTime = 7f;
+	
+	public float firstTimeFlyCameraTime = 3.5f;
+	public float firstTimeFlyCloseOffset = -2f;
+	bool firstTime = true;
+	
+	void Start(){
+		playerMove = GameObject.Find("_Player").GetComponent<PlayerMove>();
+	}
+	
+	/// <summary>
+	/// canBePresed is only read here, so it never holds off a press.
+	/// </summary>
+	public void OnTriggerEnter2D() 
+	{
+		if (canBePresed == true) 
+		{
+			Invoke("CanBePressedAgain", GetComponent<PressButton>().coolDown);		
+			// The first press flies the camera to the door and blocks input. With the defaults,
+			// the door opens at 3.5 s and closes at 8.5 s, and the camera returns at 9 s.
+			if (firstTimeFlyCameraTime != 0 && firstTime == true){
+				CameraFollow camFol = playerMove.playerCamera.GetComponent<CameraFollow>();
+				camFol.ChangeTargetAndReturn(door.transform.parent,firstTimeFlyCameraTime + closeTime - 1.5f);
+				firstTime = false;
+				playerMove.blockInput = true;
+				Invoke("OpenDoor",firstTimeFlyCameraTime);
+				Invoke("CloseDoor", firstTimeFlyCameraTime + closeTime + firstTimeFlyCloseOffset);
+			}
+			else{
+				OpenDoor();
+				Invoke("CloseDoor", closeTime);
+			}
+		}
+	}
+	
+	void CloseDoor(){
+		door.Close();
+		// Closing also ends the input block set on the first press.
+		playerMove.blockInput = false;
+	}
+	
+	void OpenDoor(){
+		door.Open();
+	}
+	
+	void CanBePressedAgain(){
+		canBePresed = true;
+	}
+}

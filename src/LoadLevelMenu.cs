@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class LoadLevelMenu : MonoBehaviour {
+
+	public int levelNumber;
+	public MenuFader mf;
+	bool touched = false;
+	
+	// Use this for initialization
+	void Start () {
+		if (Application.systemLanguage == SystemLanguage.Russian || Application.systemLanguage == SystemLanguage.Ukrainian || Application.systemLanguage == SystemLanguage.Belarusian)
+			guiText.text = "Уровень " + levelNumber.ToString();
+		//adjust size of text to screen
+		guiText.fontSize = (int)(Screen.height * 0.09375f) - 10;
+		int levelsPassed = PlayerPrefs.GetInt("levelsPassed", 0);//last level number
+		if (levelsPassed + 1 < levelNumber)
+			gameObject.SetActive(false);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (!touched && Input.touchCount > 0)//only one touch
+		{
+			if (guiText.HitTest(Input.GetTouch(0).position))
+			{
+				if (Input.GetTouch(0).phase == TouchPhase.Began) {
+					MenuFader mf = Camera.main.camera.GetComponent<MenuFader>();
+
+					if (!mf.menuChosen)
+					{
+						PlayerPrefs.SetInt("checkPoint", 0);
+						PlayerPrefs.SetInt("lastLevel", levelNumber);
+						mf.ShowLoading();
+						touched = true;
+						Invoke("LoadLevel", 1.8f);
+						mf.menuChosen = true;
+						PlayerPrefs.SetString("skipAdThisTime", "y");
+					}
+				}
+			}
+
+		}
+	}
+	
+	void LoadLevel() {
+		Application.LoadLevel("LevelLoader");
+	}
+}

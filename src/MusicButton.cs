@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class MusicButton : MonoBehaviour {
+
+	bool music;
+	bool cooldown;
+	bool musicDown;
+	public float fadingSpeed;
+	float initilVolume;
+	AudioSource auds;
+
+	// Use this for initialization
+	void Start () {
+		if (PlayerPrefs.GetString("music", "y") == "y") {
+			music = true;
+			guiText.text = "▶ ♬";
+		} else {
+			music = false;
+			guiText.text = "■ ♬";
+		}
+		//adjust size of text to screen
+		guiText.fontSize = (int)(Screen.height * 0.09375f) - 4;
+		initilVolume = GameObject.FindGameObjectWithTag("MainCamera").audio.volume;
+		auds = GameObject.FindGameObjectWithTag("MainCamera").audio;
+	}
+
+	void Cooldown() {
+		cooldown = false;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		if (!cooldown && Input.touchCount > 0) {
+			if (guiText.HitTest(Input.GetTouch(0).position))
+			{
+				if (Input.GetTouch(0).phase == TouchPhase.Began) {
+
+					cooldown = true;
+					Invoke("Cooldown", 1.5f);
+					if (music) {
+						music = false;
+						guiText.text = "■ ♬";
+						PlayerPrefs.SetString("music", "n");
+						musicDown = true;
+					} else {
+						auds.Play();
+						music = true;
+						guiText.text = "▶ ♬";
+						PlayerPrefs.SetString("music", "y");
+					}
+				}
+			}
+			
+		}
+		if (musicDown)
+		{
+			auds.volume = Mathf.MoveTowards(auds.volume, 0, Time.deltaTime * fadingSpeed);
+			if (GameObject.FindGameObjectWithTag("MainCamera").audio.volume < 0.005f){
+				auds.volume = initilVolume;
+				auds.Stop();
+				musicDown = false;
+			}
+		}
+	}
+}
