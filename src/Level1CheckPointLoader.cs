@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Rebuilds Level 1 at scene load from the saved "checkPoint" value; each checkpoint includes the

@@ -1,0 +1,63 @@
+// Stand-in for the ad network's Unity API (Appodeal). No network: the types that were initialized count
+// as loaded, what is shown is recorded for a host to read, and a rewarded video plays through at once,
+// calling the listener's shown, finished and closed.
+using System.Collections.Generic;
+using AppodealAds.Unity.Common;
+
+namespace AppodealAds.Unity.Api
+{
+	public class Appodeal
+	{
+		public const int INTERSTITIAL = 1;
+		public const int SKIPPABLE_VIDEO = 2;
+		public const int BANNER = 4;
+		public const int BANNER_BOTTOM = 8;
+		public const int BANNER_TOP = 16;
+		public const int REWARDED_VIDEO = 128;
+
+		static int initialized;
+		static IRewardedVideoAdListener rewardedListener;
+
+		/// <summary>Host reading: the ad types shown, in order.</summary>
+		public static readonly List<int> shown = new List<int>();
+		/// <summary>Host reading: the ad types hidden, in order.</summary>
+		public static readonly List<int> hidden = new List<int>();
+		/// <summary>Host reading: the ad types confirmed.</summary>
+		public static int confirmed;
+
+		public static void initialize(string appKey, int adTypes) { initialized |= adTypes; }
+		public static void confirm(int adTypes) { confirmed |= adTypes; }
+		public static void disableLocationPermissionCheck() { }
+		public static void hide(int adTypes) { hidden.Add(adTypes); }
+		public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) { rewardedListener = listener; }
+
+		public static bool isLoaded(int adTypes)
+		{
+			if (adTypes == BANNER_BOTTOM || adTypes == BANNER_TOP) adTypes = BANNER;
+			return (initialized & adTypes) != 0;
+		}
+
+		public static bool show(int adTypes)
+		{
+			if (!isLoaded(adTypes)) return false;
+			shown.Add(adTypes);
+			if (adTypes == REWARDED_VIDEO && rewardedListener != null)
+			{
+				rewardedListener.onRewardedVideoShown();
+				rewardedListener.onRewardedVideoFinished(1, "reward");
+				rewardedListener.onRewardedVideoClosed();
+			}
+			return true;
+		}
+
+		/// <summary>Host call: forgets what was initialized, shown and registered.</summary>
+		public static void Reset()
+		{
+			initialized = 0;
+			confirmed = 0;
+			rewardedListener = null;
+			shown.Clear();
+			hidden.Clear();
+		}
+	}
+}
