@@ -75,6 +75,7 @@ namespace UnityEngine
 				}
 			foreach (MonoBehaviour b in Behaviours(true).Where(b => b.awoken && b.enabled && !b.started).ToList())
 			{
+				if (!b.gameObject.activeInHierarchy) continue;
 				b.started = true;
 				Call(b, "Start");
 			}
