@@ -39,7 +39,7 @@ public abstract class LevelHost : Host
 		return text.GetComponent<T>();
 	}
 
-	static GameObject Part(string path, Transform root, params System.Type[] components)
+	protected static GameObject Part(string path, Transform root, params System.Type[] components)
 	{
 		Transform t = root;
 		foreach (string name in path.Split('/'))
@@ -49,7 +49,7 @@ public abstract class LevelHost : Host
 		return t.gameObject;
 	}
 
-	static GameObject Limb(string path, Transform root)
+	protected static GameObject Limb(string path, Transform root)
 	{
 		GameObject limb = Part(path, root, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(HingeJoint2D));
 		limb.rigidbody2D.isKinematic = true;
@@ -114,6 +114,8 @@ public abstract class LevelHost : Host
 		foreach (string sound in new[] { "Beep", "Jump", "RobotFly" })
 			Part("Sounds/" + sound, p, typeof(AudioSource));
 		player.boxDrag = Make("BoxDrag");
+		foreach (Renderer r in player.GetComponentsInChildren<Renderer>(true))
+			r.sortingLayerName = "Player";
 
 		gui = Make<GuiManager>("_GUI");
 		Transform g = gui.transform;
@@ -174,5 +176,78 @@ public abstract class LevelHost : Host
 			Ground();
 			EngineLoop.Step();
 		}
+	}
+
+	/// <summary>An enemy as its prefab is made, facing right at x and patrolling between its points.</summary>
+	protected EnemyAI Enemy(float x, params float[] points)
+	{
+		EnemyAI enemy = Make<EnemyAI>("Enemy", null, typeof(RagDoll), typeof(Animator), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CircleCollider2D), typeof(AudioSource));
+		enemy.tag = "Enemy";
+		enemy.gameObject.layer = 12;
+		enemy.transform.position = new Vector3(x, 0, 0);
+		enemy.GetComponent<BoxCollider2D>().size = new Vector2(1, 2);
+		enemy.walkSpeed = 2;
+		enemy.runSpeed = 4;
+		enemy.floorMask = 1 << 0;
+		enemy.pathPoints = new pathPoint[points.Length];
+		for (int i = 0; i < points.Length; i++)
+			enemy.pathPoints[i] = new pathPoint { pathPointX = points[i], turnAtPoint = 1, pathPointTime = 1 };
+		Transform e = enemy.transform;
+		SearchingPlayer eyes = Part("FieldOfReaction", e, typeof(SearchingPlayer), typeof(CircleCollider2D)).GetComponent<SearchingPlayer>();
+		eyes.GetComponent<CircleCollider2D>().isTrigger = true;
+		eyes.gameObject.layer = 2;
+		eyes.playerSeeRayHitMask = (1 << 0) | (1 << 8);
+		eyes.playerHearRayHitMask = (1 << 0) | (1 << 8);
+		Part("SilentKill", e, typeof(SilentKill), typeof(BoxCollider2D)).layer = 2;
+		RagDoll doll = enemy.GetComponent<RagDoll>();
+		Part("Model/Body", e, typeof(SpriteRenderer), typeof(Rigidbody2D)).rigidbody2D.isKinematic = true;
+		doll.body = e.Find("Model/Body").gameObject;
+		doll.head = Limb("Model/Body/Head", e);
+		Part("Model/Body/Head/Face", e, typeof(SpriteRenderer));
+		Part("Model/Body/Head/Helm", e, typeof(SpriteRenderer), typeof(Rigidbody2D)).rigidbody2D.isKinematic = true;
+		Part("Model/Body/Meat", e, typeof(SpriteRenderer)).renderer.enabled = false;
+		doll.leftHand = Limb("Model/Body/LeftHand", e);
+		doll.leftHandBottom = Limb("Model/Body/LeftHand/LeftHandBottom", e);
+		Part("Model/Body/LeftHand/LeftHandBottom/Rifle", e, typeof(SpriteRenderer), typeof(Rigidbody2D)).rigidbody2D.isKinematic = true;
+		doll.rightHand = Limb("Model/Body/RightHand", e);
+		doll.rightHandBottom = Limb("Model/Body/RightHand/RightHandBottom", e);
+		doll.leftLeg = Limb("Model/LeftLeg", e);
+		doll.leftLegBottom = Limb("Model/LeftLeg/LeftLegBottom", e);
+		doll.rightLeg = Limb("Model/RightLeg", e);
+		doll.rightLegBottom = Limb("Model/RightLeg/RightLegBottom", e);
+		foreach (string sound in new[] { "Steps/Step1", "Jump", "HeadExplode", "Punch", "Huh" })
+			Part("Model/Sounds/" + sound, e, typeof(AudioSource));
+		enemy.bulletsPosition = Part("BulletsPosition", e);
+		enemy.bulletsPosition.transform.localPosition = new Vector3(1, 0.5f, 0);
+		Part("BulletsPosition/BulletsDirection", e).transform.localPosition = new Vector3(-0.5f, 0, 0);
+		return enemy;
+	}
+
+	/// <summary>The prefabs that the scripts load by name.</summary>
+	protected static void Prefabs()
+	{
+		Bullet bullet = Make<Bullet>("Bullet", null, typeof(Rigidbody2D), typeof(CircleCollider2D));
+		Resources.Add("Bullet", bullet.gameObject);
+		Resources.Add("Rocket", Make<Rocket>("Rocket", null, typeof(Rigidbody2D), typeof(CircleCollider2D)).gameObject);
+		Resources.Add("ShootFire", Make<ShootFire>("ShootFire").gameObject);
+		Resources.Add("BloodFromBullet", Make<BloodFromBullet>("BloodFromBullet").gameObject);
+		Resources.Add("BloodFromStrike", Make<SpriteRenderer>("BloodFromStrike").gameObject);
+		Explosion explosion = Make<Explosion>("Explosion", null, typeof(CircleCollider2D));
+		explosion.GetComponent<CircleCollider2D>().isTrigger = true;
+		Resources.Add("Explosion", explosion.gameObject);
+		for (int i = 1; i <= 3; i++)
+			Resources.Add("Burnmark" + i, Make<SpriteRenderer>("Burnmark" + i).gameObject);
+	}
+
+	/// <summary>The trigger message that the physics engine sends when that collider meets the object.</summary>
+	protected static void Trigger(Component on, Component collider, string message = "OnTriggerEnter2D")
+	{
+		on.SendMessage(message, collider is Collider2D c ? c : collider.GetComponent<Collider2D>());
+	}
+
+	/// <summary>The collision message that the physics engine sends, with one contact.</summary>
+	protected static void Collide(Component on, Collider2D other, Vector2 point, Vector2 normal, string message = "OnCollisionEnter2D")
+	{
+		on.SendMessage(message, new Collision2D(other, new ContactPoint2D(point, normal, other)));
 	}
 }
