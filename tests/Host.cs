@@ -25,8 +25,7 @@ public abstract class Host : IDisposable
 	/// <summary>A new object under the parent (if any) holding these components, the first returned.</summary>
 	protected static T Make<T>(string name, Transform parent = null, params Type[] more) where T : Component
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
+		GameObject go = Make(name, parent);
 		T first = go.GetComponent<T>() ?? go.AddComponent<T>();
 		foreach (Type t in more) go.AddComponent(t);
 		return first;
@@ -35,7 +34,13 @@ public abstract class Host : IDisposable
 	protected static GameObject Make(string name, Transform parent = null)
 	{
 		GameObject go = new GameObject(name);
-		if (parent != null) go.transform.parent = parent;
+		if (parent != null)
+		{
+			go.transform.parent = parent;
+			go.transform.localPosition = Vector3.zero;
+			go.transform.localRotation = Quaternion.identity;
+			go.transform.localScale = Vector3.one;
+		}
 		return go;
 	}
 

@@ -81,6 +81,7 @@ public abstract class LevelHost : Host
 		Part("Model/Body/WrenchMirror", p, typeof(SpriteRenderer));
 		wrench = Part("Model/Body/RightHand/RightHandBottom/WrenchStrike", p, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource), typeof(Weapon)).GetComponent<Weapon>();
 		wrench.GetComponent<BoxCollider2D>().isTrigger = true;
+		wrench.gameObject.layer = 13;
 		Part("Model/RightLeg/RightLegDevice", p, typeof(SpriteRenderer));
 		Part("Model/LeftLeg/RightLegDeviceMirror", p, typeof(SpriteRenderer));
 		Part("Model/Body/LeftHand/LeftHandDevice", p, typeof(SpriteRenderer));
@@ -155,6 +156,16 @@ public abstract class LevelHost : Host
 		player.SendMessage("OnCollisionStay2D", new Collision2D(floor ?? Floor(), new ContactPoint2D(new Vector2(at.x, at.y - 2), Vector2.up, floor ?? Floor())));
 	}
 
+	protected static Hidence Locker(float x)
+	{
+		Hidence spot = Make<Hidence>("Locker", null, typeof(BoxCollider2D));
+		spot.transform.position = new Vector3(x, 0, 0);
+		Make<BoxCollider2D>("Door", spot.transform).enabled = false;
+		Make("Display", spot.transform.Find("Door"));
+		spot.transform.Find("Door/Display").localScale = new Vector3(0, 0, 1);
+		return spot;
+	}
+
 	BoxCollider2D floorCollider;
 
 	protected BoxCollider2D Floor()
@@ -168,14 +179,12 @@ public abstract class LevelHost : Host
 		return floorCollider;
 	}
 
-	/// <summary>Steps frames with the player standing on the floor.</summary>
+	/// <summary>Steps frames with the player standing on the floor from now on.</summary>
 	protected void Walk(int frames)
 	{
+		EngineLoop.Physics = () => Ground();
 		for (int i = 0; i < frames; i++)
-		{
-			Ground();
 			EngineLoop.Step();
-		}
 	}
 
 	/// <summary>An enemy as its prefab is made, facing right at x and patrolling between its points.</summary>

@@ -10,8 +10,8 @@ public class PlayerTests : LevelHost
 	void Start(string scene = "Scene1", float x = 0)
 	{
 		BuildLevel(scene, x);
-		EngineLoop.Step();
-		Walk(1);
+		EngineLoop.Physics = () => Ground();
+		Walk(2);
 	}
 
 	[Fact]
@@ -192,6 +192,7 @@ public class PlayerTests : LevelHost
 	public void FallSpeedIsCappedAndALandingTooFastKills()
 	{
 		Start();
+		EngineLoop.Physics = null;
 		player.rigidbody2D.velocity = new Vector2(0, -40);
 		EngineLoop.Step();
 		Assert.Equal(-31, player.rigidbody2D.velocity.y);
@@ -233,16 +234,6 @@ public class PlayerTests : LevelHost
 		Assert.False(player.rigidbody2D.isKinematic);
 		Assert.Null(player.transform.parent);
 		Assert.Contains("Unclimb", anim.triggers);
-	}
-
-	Hidence Locker(float x)
-	{
-		Hidence spot = Make<Hidence>("Locker", null, typeof(BoxCollider2D));
-		spot.transform.position = new Vector3(x, 0, 0);
-		Make<BoxCollider2D>("Door", spot.transform).enabled = false;
-		Make("Display", spot.transform.Find("Door"));
-		spot.transform.Find("Door/Display").localScale = new Vector3(0, 0, 1);
-		return spot;
 	}
 
 	void TapWorld(Vector3 world) { Tap(cam.WorldToScreenPoint(world)); }

@@ -131,7 +131,7 @@ namespace UnityEngine
 				{
 					if (!(c is Collider2D col) || !col.enabled || col.destroyed) continue;
 					float t = col.Cast(origin, d);
-					if (t >= 0 && t <= nearest)
+					if (t >= 0 && t < nearest)
 					{
 						nearest = t;
 						best = new RaycastHit2D { collider = col, point = origin + d * t, distance = t };

@@ -22,6 +22,8 @@ namespace UnityEngine
 		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
 		internal static readonly List<Object> destroyQueue = new List<Object>();
 		internal static string levelToLoad;
+		/// <summary>Host call: plays the physics engine's part after each fixed step (collision and trigger messages).</summary>
+		public static Action Physics;
 		/// <summary>Host reading: what the scripts threw; the engine logs it and goes on, as the engine does.</summary>
 		public static readonly List<Exception> exceptions = new List<Exception>();
 
@@ -90,6 +92,7 @@ namespace UnityEngine
 					if (body != null && !body.isKinematic && go.activeInHierarchy)
 						go.transform.position += (Vector3)(body.velocity * Time.deltaTime);
 				}
+				if (Physics != null) Physics();
 			}
 			foreach (MonoBehaviour b in Behaviours(true))
 				if (b.enabled && b.started) Call(b, "Update");
@@ -136,6 +139,7 @@ namespace UnityEngine
 			Resources.assets.Clear();
 			GUI.labels.Clear();
 			exceptions.Clear();
+			Physics = null;
 			Android.BillingExample.AnswerPaid(false);
 		}
 

@@ -26,6 +26,12 @@ namespace UnityEngine
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
 
+		/// <summary>Host reading: the components of that type on the scene's active objects.</summary>
+		public static T[] FindObjectsOfType<T>() where T : Component
+		{
+			return EngineLoop.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).Where(c => !c.destroyed).ToArray();
+		}
+
 		/// <summary>Takes effect at the end of the current frame.</summary>
 		public static void Destroy(Object obj)
 		{
