@@ -166,6 +166,17 @@ public abstract class LevelHost : Host
 		return spot;
 	}
 
+	/// <summary>A door as the levels build it: a root with the sound, the door and its trigger child.</summary>
+	protected static Door DoorRig(string name = "DoorRoot")
+	{
+		GameObject root = Make(name);
+		Make<AudioSource>("Sound", root.transform);
+		Door door = Make<Door>("Door", root.transform, typeof(BoxCollider2D));
+		door.GetComponent<BoxCollider2D>().size = new Vector2(1, 4);
+		Make<DoorTrigger>("GameObject", door.transform, typeof(BoxCollider2D));
+		return door;
+	}
+
 	BoxCollider2D floorCollider;
 
 	protected BoxCollider2D Floor()
@@ -235,7 +246,7 @@ public abstract class LevelHost : Host
 	/// <summary>The prefabs that the scripts load by name.</summary>
 	protected static void Prefabs()
 	{
-		Bullet bullet = Make<Bullet>("Bullet", null, typeof(Rigidbody2D), typeof(CircleCollider2D));
+		Bullet bullet = Make<Bullet>("Bullet", null, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(SpriteRenderer));
 		Resources.Add("Bullet", bullet.gameObject);
 		Resources.Add("Rocket", Make<Rocket>("Rocket", null, typeof(Rigidbody2D), typeof(CircleCollider2D)).gameObject);
 		Resources.Add("ShootFire", Make<ShootFire>("ShootFire").gameObject);

@@ -14,17 +14,6 @@ public class WorldTests : LevelHost
 		EngineLoop.Step();
 	}
 
-	/// <summary>A door as the levels build it: a root with the sound, the door and its trigger child.</summary>
-	protected static Door DoorRig(string name = "DoorRoot")
-	{
-		GameObject root = Make(name);
-		Make<AudioSource>("Sound", root.transform);
-		Door door = Make<Door>("Door", root.transform, typeof(BoxCollider2D));
-		door.GetComponent<BoxCollider2D>().size = new Vector2(1, 4);
-		Make<DoorTrigger>("GameObject", door.transform, typeof(BoxCollider2D));
-		return door;
-	}
-
 	protected static Elevator ElevatorRig(float floor1Y, float floor2Y)
 	{
 		Elevator elevator = Make<Elevator>("Elevator", null, typeof(AudioSource));
