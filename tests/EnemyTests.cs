@@ -214,8 +214,10 @@ public class EnemyTests : LevelHost
 		Patrol(0.6f);
 		Assert.False(enemy.patrooling);
 		Hidence locker = Locker(6);
+		EngineLoop.Step();
+		Trigger(locker, enemy);
+		Assert.Equal(locker.gameObject, enemy.hidence);
 		locker.currentUsing = true;
-		enemy.hidence = locker.gameObject;
 		Trigger(eyes, player, "OnTriggerExit2D");
 		player.transform.position = new Vector3(-20, 0, 0);
 		Patrol(1.2f);

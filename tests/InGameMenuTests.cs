@@ -68,6 +68,7 @@ public class InGameMenuTests : LevelHost
 	[Fact]
 	public void AVideoAfterAMenuChoiceOpensNoHintAndOfflineTheLabelIsEmpty()
 	{
+		Application.systemLanguage = SystemLanguage.Russian;
 		Application.internetReachability = NetworkReachability.NotReachable;
 		PlayerPrefs.SetString("skipAdThisTime", "y");
 		BuildLevel("Scene3");
@@ -75,6 +76,9 @@ public class InGameMenuTests : LevelHost
 		Press(KeyCode.Escape);
 		EngineLoop.Step();
 		Assert.Equal("", GameObject.Find("/_GUI/InGameMenu/Hint").guiText.text);
+		Assert.Equal("Подсказка за показ рекламы", GameObject.Find("/_GUI/InGameMenu/Hint/Shadow").guiText.text);
+		Assert.Equal("Вы хотите выйти?", menu.guiText.text);
+		Assert.Equal("Нет", GameObject.Find("/_GUI/InGameMenu/No").guiText.text);
 		cam.GetComponent<AdManager>().ShowVideo();
 		Assert.Null(Application.openedURL);
 	}

@@ -215,7 +215,8 @@ public class LevelTests : LevelHost
 		panel.transform.position = new Vector3(3, 0, 0);
 		Make("Display", panel.transform).transform.localScale = new Vector3(0, 0, 1);
 		Make<AudioSource>("signsgr_12", panel.transform);
-		panel.pipe = Make<Rigidbody2D>("Pipe", null, typeof(SpriteRenderer), typeof(AudioSource)).gameObject;
+		panel.pipe = Make<Rigidbody2D>("Pipe", null, typeof(SpriteRenderer), typeof(AudioSource), typeof(BoxCollider2D)).gameObject;
+		panel.pipe.tag = "Boxes";
 		panel.toActivate = Off("ToActivate");
 		panel.ElevatorFloor = Off("ElevatorFloor");
 		panel.doorToDisactive = Make("Door");
@@ -245,7 +246,9 @@ public class LevelTests : LevelHost
 		Assert.Equal(2, panel.pipe.rigidbody2D.gravityScale);
 		Assert.Equal(22, panel.pipe.layer);
 		Assert.Equal("ForeGround", panel.pipe.renderer.sortingLayerName);
-		standIn.Die();
+		// The pipe lands on the stand-in, whose death reloads nothing.
+		Collide(standIn, panel.pipe.GetComponent<BoxCollider2D>(), standIn.transform.position + Vector3.up, -Vector2.up);
+		Assert.True(standIn.dead);
 		Assert.Equal(1, Time.timeScale);
 		EngineLoop.Run(3);
 		Assert.True(gui.fader.color.a > 0);
