@@ -49,12 +49,29 @@ public abstract class LevelHost : Host
 		return t.gameObject;
 	}
 
-	protected static GameObject Limb(string path, Transform root)
+	static GameObject Limb(string path, Transform root)
 	{
 		GameObject limb = Part(path, root, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(HingeJoint2D));
 		limb.rigidbody2D.isKinematic = true;
 		limb.GetComponent<HingeJoint2D>().limits = new JointAngleLimits2D { min = -30, max = 60 };
 		return limb;
+	}
+
+	/// <summary>The root's RagDoll with its body and hinged limbs under "Model".</summary>
+	static RagDoll Doll(Transform root)
+	{
+		RagDoll doll = root.GetComponent<RagDoll>();
+		doll.body = root.Find("Model/Body").gameObject;
+		doll.head = Limb("Model/Body/Head", root);
+		doll.leftHand = Limb("Model/Body/LeftHand", root);
+		doll.leftHandBottom = Limb("Model/Body/LeftHand/LeftHandBottom", root);
+		doll.rightHand = Limb("Model/Body/RightHand", root);
+		doll.rightHandBottom = Limb("Model/Body/RightHand/RightHandBottom", root);
+		doll.leftLeg = Limb("Model/LeftLeg", root);
+		doll.leftLegBottom = Limb("Model/LeftLeg/LeftLegBottom", root);
+		doll.rightLeg = Limb("Model/RightLeg", root);
+		doll.rightLegBottom = Limb("Model/RightLeg/RightLegBottom", root);
+		return doll;
 	}
 
 	/// <summary>The player standing at x, the camera following it, the controls and the in-game menu.</summary>
@@ -89,18 +106,8 @@ public abstract class LevelHost : Host
 		Part("Model/Body/RobotDisplay", p, typeof(SpriteRenderer));
 		Part("Model/Body/RobotDisplay/ProgressBarContainer/ProgressBar", p, typeof(SpriteRenderer));
 		Part("Model/Body/Lamp", p, typeof(Light));
-		ragDoll = player.GetComponent<RagDoll>();
-		ragDoll.body = p.Find("Model/Body").gameObject;
-		ragDoll.head = Limb("Model/Body/Head", p);
+		ragDoll = Doll(p);
 		Part("Model/Body/Head/Eye", p, typeof(SpriteRenderer));
-		ragDoll.leftHand = Limb("Model/Body/LeftHand", p);
-		ragDoll.leftHandBottom = Limb("Model/Body/LeftHand/LeftHandBottom", p);
-		ragDoll.rightHand = Limb("Model/Body/RightHand", p);
-		ragDoll.rightHandBottom = Limb("Model/Body/RightHand/RightHandBottom", p);
-		ragDoll.leftLeg = Limb("Model/LeftLeg", p);
-		ragDoll.leftLegBottom = Limb("Model/LeftLeg/LeftLegBottom", p);
-		ragDoll.rightLeg = Limb("Model/RightLeg", p);
-		ragDoll.rightLegBottom = Limb("Model/RightLeg/RightLegBottom", p);
 
 		robot = Part("Robot", p, typeof(CircleCollider2D), typeof(AudioSource), typeof(RobotCollissionsBypass));
 		robot.tag = "Robot";
@@ -167,9 +174,16 @@ public abstract class LevelHost : Host
 	}
 
 	/// <summary>A door as the levels build it: a root with the sound, the door and its trigger child.</summary>
-	protected static Door DoorRig(string name = "DoorRoot")
+	protected static BrokenDoor BrokenDoorRig()
 	{
-		GameObject root = Make(name);
+		GameObject root = Make("DoorRoot");
+		Make<AudioSource>("Sound", root.transform);
+		return Make<BrokenDoor>("Door", root.transform, typeof(BoxCollider2D));
+	}
+
+	protected static Door DoorRig()
+	{
+		GameObject root = Make("DoorRoot");
 		Make<AudioSource>("Sound", root.transform);
 		Door door = Make<Door>("Door", root.transform, typeof(BoxCollider2D));
 		door.GetComponent<BoxCollider2D>().size = new Vector2(1, 4);
@@ -219,22 +233,12 @@ public abstract class LevelHost : Host
 		eyes.playerSeeRayHitMask = (1 << 0) | (1 << 8);
 		eyes.playerHearRayHitMask = (1 << 0) | (1 << 8);
 		Part("SilentKill", e, typeof(SilentKill), typeof(BoxCollider2D)).layer = 2;
-		RagDoll doll = enemy.GetComponent<RagDoll>();
 		Part("Model/Body", e, typeof(SpriteRenderer), typeof(Rigidbody2D)).rigidbody2D.isKinematic = true;
-		doll.body = e.Find("Model/Body").gameObject;
-		doll.head = Limb("Model/Body/Head", e);
+		Part("Model/Body/Meat", e, typeof(SpriteRenderer)).renderer.enabled = false;
+		Doll(e);
 		Part("Model/Body/Head/Face", e, typeof(SpriteRenderer));
 		Part("Model/Body/Head/Helm", e, typeof(SpriteRenderer), typeof(Rigidbody2D)).rigidbody2D.isKinematic = true;
-		Part("Model/Body/Meat", e, typeof(SpriteRenderer)).renderer.enabled = false;
-		doll.leftHand = Limb("Model/Body/LeftHand", e);
-		doll.leftHandBottom = Limb("Model/Body/LeftHand/LeftHandBottom", e);
 		Part("Model/Body/LeftHand/LeftHandBottom/Rifle", e, typeof(SpriteRenderer), typeof(Rigidbody2D)).rigidbody2D.isKinematic = true;
-		doll.rightHand = Limb("Model/Body/RightHand", e);
-		doll.rightHandBottom = Limb("Model/Body/RightHand/RightHandBottom", e);
-		doll.leftLeg = Limb("Model/LeftLeg", e);
-		doll.leftLegBottom = Limb("Model/LeftLeg/LeftLegBottom", e);
-		doll.rightLeg = Limb("Model/RightLeg", e);
-		doll.rightLegBottom = Limb("Model/RightLeg/RightLegBottom", e);
 		foreach (string sound in new[] { "Steps/Step1", "Jump", "HeadExplode", "Punch", "Huh" })
 			Part("Model/Sounds/" + sound, e, typeof(AudioSource));
 		enemy.bulletsPosition = Part("BulletsPosition", e);

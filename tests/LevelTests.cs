@@ -369,10 +369,9 @@ public class LevelTests : LevelHost
 	public void Level2DownButtonFlickersTheDoorFirstThenOpensItBriefly()
 	{
 		Start("Scene2");
-		GameObject root = Make("DoorRoot");
-		Make<AudioSource>("Sound", root.transform);
 		Level2DownButton button = Button<Level2DownButton>(3);
-		button.door = Make<BrokenDoor>("Door", root.transform, typeof(BoxCollider2D));
+		button.door = BrokenDoorRig();
+		Transform root = button.door.transform.parent;
 		EngineLoop.Step();
 		Trigger(button, player);
 		Assert.Equal(root.transform, follow.target);
@@ -517,10 +516,9 @@ public class LevelTests : LevelHost
 	public void Level4DoorButtonPlatformAndVent()
 	{
 		Start("Scene4");
-		GameObject root = Make("DoorRoot");
-		Make<AudioSource>("Sound", root.transform);
 		Level4OpenDoorButton doorButton = Button<Level4OpenDoorButton>(1);
-		doorButton.door = Make<BrokenDoor>("Door", root.transform, typeof(BoxCollider2D));
+		doorButton.door = BrokenDoorRig();
+		Transform root = doorButton.door.transform.parent;
 		EngineLoop.Step();
 		Trigger(doorButton, player);
 		Assert.Equal(root.transform, follow.target);

@@ -71,9 +71,7 @@ public class WorldTests : LevelHost
 	public void BrokenDoorOpensAndClosesOnCommand()
 	{
 		Start();
-		GameObject root = Make("Broken");
-		Make<AudioSource>("Sound", root.transform);
-		BrokenDoor door = Make<BrokenDoor>("Door", root.transform, typeof(BoxCollider2D));
+		BrokenDoor door = BrokenDoorRig();
 		EngineLoop.Step();
 		door.Open();
 		EngineLoop.Run(1);
