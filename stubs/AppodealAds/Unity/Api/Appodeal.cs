@@ -22,11 +22,9 @@ namespace AppodealAds.Unity.Api
 		public static readonly List<int> shown = new List<int>();
 		/// <summary>Host reading: the ad types hidden, in order.</summary>
 		public static readonly List<int> hidden = new List<int>();
-		/// <summary>Host reading: the ad types confirmed.</summary>
-		public static int confirmed;
 
 		public static void initialize(string appKey, int adTypes) { initialized |= adTypes; }
-		public static void confirm(int adTypes) { confirmed |= adTypes; }
+		public static void confirm(int adTypes) { }
 		public static void disableLocationPermissionCheck() { }
 		public static void hide(int adTypes) { hidden.Add(adTypes); }
 		public static void setRewardedVideoCallbacks(IRewardedVideoAdListener listener) { rewardedListener = listener; }
@@ -54,7 +52,6 @@ namespace AppodealAds.Unity.Api
 		public static void Reset()
 		{
 			initialized = 0;
-			confirmed = 0;
 			rewardedListener = null;
 			shown.Clear();
 			hidden.Clear();
