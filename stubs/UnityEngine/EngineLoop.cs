@@ -38,11 +38,11 @@ namespace UnityEngine
 			return objects.Where(go => go.activeInHierarchy && go.components.Any(c => c is MonoBehaviour && Messages.Find(c.GetType(), method).Length > 0)).ToList();
 		}
 
-		static IEnumerable<MonoBehaviour> Behaviours(bool activeOnly)
+		static IEnumerable<MonoBehaviour> Behaviours()
 		{
 			foreach (GameObject go in objects.ToArray())
 			{
-				if (activeOnly && !go.activeInHierarchy) continue;
+				if (!go.activeInHierarchy) continue;
 				foreach (Component c in go.components.ToArray())
 					if (c is MonoBehaviour b && !b.destroyed) yield return b;
 			}
@@ -69,13 +69,13 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 
 			List<MonoBehaviour> pending;
-			while ((pending = Behaviours(true).Where(b => !b.awoken).ToList()).Count > 0)
+			while ((pending = Behaviours().Where(b => !b.awoken).ToList()).Count > 0)
 				foreach (MonoBehaviour b in pending)
 				{
 					b.awoken = true;
 					Call(b, "Awake");
 				}
-			foreach (MonoBehaviour b in Behaviours(true).Where(b => b.awoken && b.enabled && !b.started).ToList())
+			foreach (MonoBehaviour b in Behaviours().Where(b => b.awoken && b.enabled && !b.started).ToList())
 			{
 				if (!b.gameObject.activeInHierarchy) continue;
 				b.started = true;
@@ -84,7 +84,7 @@ namespace UnityEngine
 
 			if (Time.timeScale > 0)
 			{
-				foreach (MonoBehaviour b in Behaviours(true))
+				foreach (MonoBehaviour b in Behaviours())
 					if (b.enabled && b.started) Call(b, "FixedUpdate");
 				foreach (GameObject go in objects.ToArray())
 				{
@@ -94,10 +94,10 @@ namespace UnityEngine
 				}
 				if (Physics != null) Physics();
 			}
-			foreach (MonoBehaviour b in Behaviours(true))
+			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabled && b.started) Call(b, "Update");
 			GUI.labels.Clear();
-			foreach (MonoBehaviour b in Behaviours(true))
+			foreach (MonoBehaviour b in Behaviours())
 				if (b.enabled && b.started) Call(b, "OnGUI");
 
 			foreach (PendingInvoke i in invokes.OrderBy(i => i.due).ToList())
@@ -119,7 +119,7 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs frames for that many seconds of 0.02 s frames.</summary>
+		/// <summary>Runs frames of 0.02 s for that many seconds.</summary>
 		public static void Run(float seconds)
 		{
 			for (int i = (int)Math.Round(seconds / 0.02f); i > 0; i--)
