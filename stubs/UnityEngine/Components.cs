@@ -107,11 +107,6 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider;
-		public Vector2 point;
-		public float distance;
-
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
@@ -134,7 +129,7 @@ namespace UnityEngine
 					if (t >= 0 && t < nearest)
 					{
 						nearest = t;
-						best = new RaycastHit2D { collider = col, point = origin + d * t, distance = t };
+						best = new RaycastHit2D { collider = col };
 					}
 				}
 			}
@@ -176,7 +171,6 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }

@@ -137,7 +137,6 @@ namespace UnityEngine
 		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 
 		/// <summary>A name, or a path of names from the root ("/root/child"); active objects only.</summary>
 		public static GameObject Find(string name)
@@ -188,7 +187,6 @@ namespace UnityEngine
 		public GUIText guiText { get { return gameObject.guiText; } }
 		public Camera camera { get { return gameObject.camera; } }
 		public ParticleSystem particleSystem { get { return gameObject.particleSystem; } }
-		public Collider2D collider2D { get { return gameObject.collider2D; } }
 
 		public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
