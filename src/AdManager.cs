@@ -21,8 +21,8 @@ public class AdManager : MonoBehaviour, IRewardedVideoAdListener
 			Appodeal.hide(Appodeal.BANNER);
 		}
 
-		// "y" skips ads for this one start and is reset to "n". On that start rewarded callbacks
-		// are not registered, so a finished video opens no hint.
+		Appodeal.setRewardedVideoCallbacks(this);
+		// "y" skips ads for this one start and is reset to "n".
 		if (PlayerPrefs.GetString("skipAdThisTime", "n") != "y")
 		{
 			if (possibility < 1)
@@ -37,7 +37,6 @@ public class AdManager : MonoBehaviour, IRewardedVideoAdListener
 			{
 				CheckAndShowAd();
 			}
-			Appodeal.setRewardedVideoCallbacks(this);
 		} else
 		{
 			PlayerPrefs.SetString("skipAdThisTime", "n");

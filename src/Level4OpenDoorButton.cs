@@ -17,13 +17,11 @@ public class Level4OpenDoorButton : MonoBehaviour {
 		playerMove = GameObject.Find("_Player").GetComponent<PlayerMove>();
 	}
 	
-	/// <summary>
-	/// canBePresed is only read here, so it never holds off a press.
-	/// </summary>
 	public void OnTriggerEnter2D() 
 	{
 		if (canBePresed == true) 
 		{
+			canBePresed = false;
 			Invoke("CanBePressedAgain", GetComponent<PressButton>().coolDown);		
 			// The first press flies the camera to the door and blocks input. With the defaults,
 			// the door opens at 3.5 s and closes at 8.5 s, and the camera returns at 9 s.

@@ -40,6 +40,8 @@ public class InGameMenuTests : LevelHost
 	[Fact]
 	public void HintPlaysTheVideoAndOpensTheLevelsHint()
 	{
+		// The first level of a session starts from a menu choice, which skips the ads of that start.
+		PlayerPrefs.SetString("skipAdThisTime", "y");
 		BuildLevel("Scene2");
 		PlayerPrefs.SetInt("checkPoint", 1);
 		EngineLoop.Step();
@@ -66,11 +68,10 @@ public class InGameMenuTests : LevelHost
 	}
 
 	[Fact]
-	public void AVideoAfterAMenuChoiceOpensNoHintAndOfflineTheLabelIsEmpty()
+	public void OfflineTheHintLabelIsEmptyAndTheMenuReadsInRussian()
 	{
 		Application.systemLanguage = SystemLanguage.Russian;
 		Application.internetReachability = NetworkReachability.NotReachable;
-		PlayerPrefs.SetString("skipAdThisTime", "y");
 		BuildLevel("Scene3");
 		EngineLoop.Step();
 		Press(KeyCode.Escape);
@@ -79,8 +80,6 @@ public class InGameMenuTests : LevelHost
 		Assert.Equal("Подсказка за показ рекламы", GameObject.Find("/_GUI/InGameMenu/Hint/Shadow").guiText.text);
 		Assert.Equal("Вы хотите выйти?", menu.guiText.text);
 		Assert.Equal("Нет", GameObject.Find("/_GUI/InGameMenu/No").guiText.text);
-		cam.GetComponent<AdManager>().ShowVideo();
-		Assert.Null(Application.openedURL);
 	}
 
 	[Fact]

@@ -523,7 +523,12 @@ public class LevelTests : LevelHost
 		Trigger(doorButton, player);
 		Assert.Equal(root.transform, follow.target);
 		Assert.True(player.blockInput);
-		EngineLoop.Run(4.1f);
+		// A second press inside the cooldown is not taken: the door waits for the first press's flight.
+		EngineLoop.Run(0.5f);
+		Trigger(doorButton, player);
+		EngineLoop.Run(0.5f);
+		Assert.Equal(0, doorButton.door.transform.position.y, 2);
+		EngineLoop.Run(3.1f);
 		Assert.Equal(5, doorButton.door.transform.position.y, 2);
 		EngineLoop.Run(4.5f);
 		Assert.False(player.blockInput);
