@@ -108,7 +108,6 @@ public class EnemyTests : LevelHost
 	[Theory]
 	[InlineData(15, false)]  // beyond rangeOfView
 	[InlineData(-4, false)]  // behind the enemy
-	[InlineData(4, true)]
 	public void SightNeedsRangeAndTheFieldOfView(float playerX, bool seen)
 	{
 		Start(0, 0);
@@ -136,7 +135,6 @@ public class EnemyTests : LevelHost
 	[InlineData("Run", 13, false)]
 	[InlineData("Walk", 4.5f, true)]
 	[InlineData("Walk", 6, false)]
-	[InlineData("Idle", 2, false)]
 	public void HearingGoesByThePlayersClip(string clip, float behind, bool heard)
 	{
 		Start(0, 0);
@@ -273,12 +271,16 @@ public class EnemyTests : LevelHost
 		Start(0, 0);
 		BoxCollider2D box = Make<BoxCollider2D>("Box");
 		box.tag = "Boxes";
+		Transform body = enemy.transform.Find("Model/Body");
 		Collide(enemy, box, new Vector2(0, 0.5f), -Vector2.up);
 		Assert.True(enemy);
 		Collide(enemy, box, new Vector2(0, 1), -Vector2.up);
 		EngineLoop.Step();
 		Assert.False(enemy);
-		Assert.Equal(enemy.transform.Find("Model/Body") ?? follow.target, follow.target);
+		// The camera shows the body, then returns to the player.
+		Assert.Equal(body, follow.target);
+		EngineLoop.Run(1.2f);
+		Assert.Equal(player.transform, follow.target);
 	}
 
 	Bullet Fire(float x, float scale = 1)

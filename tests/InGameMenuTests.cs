@@ -18,6 +18,20 @@ public class InGameMenuTests : LevelHost
 		Assert.Equal(2, Appodeal.shown.Count);
 	}
 
+	[Fact]
+	public void AnAdThatLoadsLaterIsShownAtTheNextRetry()
+	{
+		BuildLevel("Scene2");
+		Appodeal.loading = Appodeal.INTERSTITIAL;
+		EngineLoop.Run(2.9f);
+		Assert.Empty(Appodeal.shown);
+		Appodeal.loading = 0;
+		EngineLoop.Run(0.2f);
+		Assert.Equal(new[] { Appodeal.INTERSTITIAL }, Appodeal.shown);
+		EngineLoop.Run(4);
+		Assert.Single(Appodeal.shown);
+	}
+
 	[Theory]
 	[InlineData("bought")]
 	[InlineData("offline")]

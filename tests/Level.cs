@@ -97,7 +97,6 @@ public abstract class LevelHost : Host
 		Part("Model/Body/Wrench", p, typeof(SpriteRenderer));
 		Part("Model/Body/WrenchMirror", p, typeof(SpriteRenderer));
 		wrench = Part("Model/Body/RightHand/RightHandBottom/WrenchStrike", p, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(AudioSource), typeof(Weapon)).GetComponent<Weapon>();
-		wrench.GetComponent<BoxCollider2D>().isTrigger = true;
 		wrench.gameObject.layer = 13;
 		Part("Model/RightLeg/RightLegDevice", p, typeof(SpriteRenderer));
 		Part("Model/LeftLeg/RightLegDeviceMirror", p, typeof(SpriteRenderer));
@@ -228,7 +227,6 @@ public abstract class LevelHost : Host
 			enemy.pathPoints[i] = new pathPoint { pathPointX = points[i], turnAtPoint = 1, pathPointTime = 1 };
 		Transform e = enemy.transform;
 		SearchingPlayer eyes = Part("FieldOfReaction", e, typeof(SearchingPlayer), typeof(CircleCollider2D)).GetComponent<SearchingPlayer>();
-		eyes.GetComponent<CircleCollider2D>().isTrigger = true;
 		eyes.gameObject.layer = 2;
 		eyes.playerSeeRayHitMask = (1 << 0) | (1 << 8);
 		eyes.playerHearRayHitMask = (1 << 0) | (1 << 8);
@@ -257,7 +255,6 @@ public abstract class LevelHost : Host
 		Resources.Add("BloodFromBullet", Make<BloodFromBullet>("BloodFromBullet").gameObject);
 		Resources.Add("BloodFromStrike", Make<SpriteRenderer>("BloodFromStrike").gameObject);
 		Explosion explosion = Make<Explosion>("Explosion", null, typeof(CircleCollider2D));
-		explosion.GetComponent<CircleCollider2D>().isTrigger = true;
 		Resources.Add("Explosion", explosion.gameObject);
 		for (int i = 1; i <= 3; i++)
 			Resources.Add("Burnmark" + i, Make<SpriteRenderer>("Burnmark" + i).gameObject);

@@ -534,6 +534,7 @@ public class LevelTests : LevelHost
 		Assert.False(player.blockInput);
 		EngineLoop.Run(1);
 		Assert.Equal(0, doorButton.door.transform.position.y, 2);
+		Assert.Equal(1, doorButton.door.GetComponent<BoxCollider2D>().size.y, 2);
 		Assert.Equal(player.transform, follow.target);
 		Trigger(doorButton, player);
 		EngineLoop.Run(0.6f);

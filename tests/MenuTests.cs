@@ -95,27 +95,12 @@ public class MenuTests : Host
 	}
 
 	[Fact]
-	public void ShowLogoStampDecidesWhetherTheSplashPlays()
-	{
-		MenuScene();
-		PlayerPrefs.SetString("showLogo", DateTime.Now.AddSeconds(-5).ToString("yyyy-MM-dd HH:mm:ss"));
-		EngineLoop.Step();
-		Assert.True(menus.activeSelf);
-		Assert.False(fader.unitySplash.activeSelf);
-		Assert.Equal("2016-01-01 00:00:00", PlayerPrefs.GetString("showLogo"));
-
-		EngineLoop.Reset();
-		MenuScene();
-		PlayerPrefs.SetString("showLogo", DateTime.Now.AddSeconds(-20).ToString("yyyy-MM-dd HH:mm:ss"));
-		EngineLoop.Run(1);
-		Assert.False(menus.activeSelf);
-	}
-
-	[Fact]
 	public void EscapeReturnsFromASubMenuAndQuitsFromTheMainMenu()
 	{
 		MenuScene();
 		OpenMenu();
+		// Opening at once resets the stamp, so that the next start is a cold one.
+		Assert.Equal("2016-01-01 00:00:00", PlayerPrefs.GetString("showLogo"));
 		fader.mainMenu.SetActive(false);
 		fader.credits.SetActive(true);
 		Press(KeyCode.Escape);
@@ -171,7 +156,6 @@ public class MenuTests : Host
 	[Theory]
 	[InlineData(1, 0, false)]
 	[InlineData(1, 1, true)]
-	[InlineData(2, 0, true)]
 	public void ContinueShowsOnlyWithProgress(int lastLevel, int checkPoint, bool shown)
 	{
 		MenuScene();

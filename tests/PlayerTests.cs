@@ -147,6 +147,33 @@ public class PlayerTests : LevelHost
 		Assert.Equal(1, anim.GetFloat("HM"));
 	}
 
+	void Touching(Component control, Vector2 offset, int frames)
+	{
+		Input.SetTouches(new Touch(ScreenOf(control) + offset, TouchPhase.Began));
+		Walk(frames);
+		Input.SetTouches();
+	}
+
+	[Fact]
+	public void OnScreenButtonsDriveThePlayerPastTheJoysticksDeadZone()
+	{
+		Start();
+		// A quarter of the joystick's deflection is inside the dead zone.
+		Touching(gui.joystick, new Vector2(10, 0), 5);
+		Assert.Equal(0, player.rigidbody2D.velocity.x);
+		Touching(gui.jumpButton, Vector2.zero, 3);
+		Assert.Equal(170 * 0.02f, player.rigidbody2D.velocity.y, 3);
+		Walk(30);
+		Touching(gui.strikeButton, Vector2.zero, 3);
+		Assert.True(wrench.renderer.enabled);
+		Touching(gui.crouchButton, Vector2.zero, 1);
+		Walk(2);
+		Assert.True(player.crouching);
+		Touching(gui.robotButton, Vector2.zero, 2);
+		Walk(1);
+		Assert.Equal(robot.transform, follow.target);
+	}
+
 	[Fact]
 	public void SpaceJumpsOnceWhileHeld()
 	{

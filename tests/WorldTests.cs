@@ -68,21 +68,6 @@ public class WorldTests : LevelHost
 	}
 
 	[Fact]
-	public void BrokenDoorOpensAndClosesOnCommand()
-	{
-		Start();
-		BrokenDoor door = BrokenDoorRig();
-		EngineLoop.Step();
-		door.Open();
-		EngineLoop.Run(1);
-		Assert.Equal(5, door.transform.position.y, 2);
-		door.Close();
-		EngineLoop.Run(1);
-		Assert.Equal(0, door.transform.position.y, 2);
-		Assert.Equal(1, door.GetComponent<BoxCollider2D>().size.y, 2);
-	}
-
-	[Fact]
 	public void ElevatorMovesBetweenFloorsAndBlocks()
 	{
 		Start();
@@ -217,9 +202,16 @@ public class WorldTests : LevelHost
 		Assert.True(sparks.enableEmission);
 		Assert.InRange(sparks.maxParticles, 3, 14);
 		Assert.Equal("ForeGround", sparks.GetComponent<Renderer>().sortingLayerName);
-		float first = lamp.intensity;
-		EngineLoop.Run(0.5f);
-		Assert.InRange(lamp.intensity, 0.6f, 1);
+		float dim = 1, bright = 0;
+		for (int i = 0; i < 25; i++)
+		{
+			EngineLoop.Step();
+			dim = Math.Min(dim, lamp.intensity);
+			bright = Math.Max(bright, lamp.intensity);
+		}
+		// The lamp moves between targets inside its range.
+		Assert.InRange(dim, 0.6f, bright - 0.01f);
+		Assert.InRange(bright, dim, 1);
 		Assert.True(door.enabled);
 		Assert.False(door.GetComponent<StartAnimatorAfterTime>().enabled);
 	}

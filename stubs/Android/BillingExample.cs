@@ -12,27 +12,18 @@ namespace Android
 		/// <summary>The store's answer from now on, set only by a test.</summary>
 		public static void AnswerPaid(bool paid) { answer = paid ? "y" : "n"; }
 
-		public object context { get; private set; }
-		public bool connected { get; private set; }
-		/// <summary>The last message shown to the user.</summary>
-		public string message { get; private set; }
-
 		public static BillingExample instance()
 		{
 			if (single == null) single = new BillingExample();
 			return single;
 		}
 
-		public void setContext(object activity)
-		{
-			context = activity;
-			connected = true;
-		}
+		public void setContext(object activity) { }
 
 		public void queryInventory() { Answer("OnQueryInventoryFinishedListener"); }
 		public void purchase() { Answer("OnPurchaseFinishedListener"); }
-		public void disconnect() { connected = false; }
-		public void showMessage(string msg) { message = msg; }
+		public void disconnect() { }
+		public void showMessage(string msg) { }
 
 		static void Answer(string listener)
 		{

@@ -41,7 +41,6 @@ namespace UnityEngine
 		}
 
 		public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
-		public T Call<T>(string methodName, params object[] args) { return (T)Invoke(methodName, args); }
 
 		public void Dispose() { }
 	}

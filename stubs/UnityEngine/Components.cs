@@ -21,8 +21,6 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
-
 		/// <summary>The distance along the ray to this collider, or -1 when it is not met.</summary>
 		internal virtual float Cast(Vector2 origin, Vector2 direction) { return -1; }
 	}

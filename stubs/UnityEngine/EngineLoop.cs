@@ -223,13 +223,13 @@ namespace UnityEngine
 
 		static bool IsEngineType(Type t) { return t.Assembly == typeof(Object).Assembly; }
 
-		/// <summary>Public and serialized fields of the game's scripts; every field of engine components.</summary>
+		/// <summary>Public fields of the game's scripts; every field of engine components.</summary>
 		static void CopyFields(Component from, Component to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != null && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool copied = IsEngineType(t) || f.IsPublic || f.IsDefined(typeof(SerializeField));
+					bool copied = IsEngineType(t) || f.IsPublic;
 					if (t == typeof(MonoBehaviour)) copied = false;
 					if (copied && !f.IsInitOnly) f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}

@@ -59,7 +59,7 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None, Space, Escape, Menu, UpArrow, DownArrow, RightArrow, LeftArrow, RightShift, LeftShift, RightControl, LeftControl
+		Space, Escape, Menu, UpArrow, DownArrow, RightArrow, LeftArrow, RightShift, LeftShift, RightControl, LeftControl
 	}
 
 	public static class Input
@@ -88,9 +88,9 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SystemLanguage { English, Russian, Ukrainian, Belarusian, German, French, Spanish }
+	public enum SystemLanguage { English, Russian, Ukrainian, Belarusian }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -140,12 +140,8 @@ namespace UnityEngine
 	public class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
 	public class TextAreaAttribute : Attribute
 	{
-		public TextAreaAttribute() { }
 		public TextAreaAttribute(int minLines, int maxLines) { }
 	}
 

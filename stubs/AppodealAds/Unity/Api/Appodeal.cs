@@ -1,6 +1,6 @@
 // Stand-in for the ad network's Unity API (Appodeal). No network: the types that were initialized count
-// as loaded, what is shown is recorded for a host to read, and a rewarded video plays through at once,
-// calling the listener's shown, finished and closed.
+// as loaded unless a host holds them back as still loading, what is shown is recorded for a host to
+// read, and a rewarded video plays through at once, calling the listener's shown, finished and closed.
 using System.Collections.Generic;
 using AppodealAds.Unity.Common;
 
@@ -12,12 +12,13 @@ namespace AppodealAds.Unity.Api
 		public const int SKIPPABLE_VIDEO = 2;
 		public const int BANNER = 4;
 		public const int BANNER_BOTTOM = 8;
-		public const int BANNER_TOP = 16;
 		public const int REWARDED_VIDEO = 128;
 
 		static int initialized;
 		static IRewardedVideoAdListener rewardedListener;
 
+		/// <summary>Host setting: the ad types that have not finished loading yet.</summary>
+		public static int loading;
 		/// <summary>Host reading: the ad types shown, in order.</summary>
 		public static readonly List<int> shown = new List<int>();
 		/// <summary>Host reading: the ad types hidden, in order.</summary>
@@ -31,8 +32,8 @@ namespace AppodealAds.Unity.Api
 
 		public static bool isLoaded(int adTypes)
 		{
-			if (adTypes == BANNER_BOTTOM || adTypes == BANNER_TOP) adTypes = BANNER;
-			return (initialized & adTypes) != 0;
+			if (adTypes == BANNER_BOTTOM) adTypes = BANNER;
+			return (initialized & ~loading & adTypes) != 0;
 		}
 
 		public static bool show(int adTypes)
@@ -48,10 +49,11 @@ namespace AppodealAds.Unity.Api
 			return true;
 		}
 
-		/// <summary>Host call: forgets what was initialized, shown and registered.</summary>
+		/// <summary>Host call: forgets what was initialized, loading, shown and registered.</summary>
 		public static void Reset()
 		{
 			initialized = 0;
+			loading = 0;
 			rewardedListener = null;
 			shown.Clear();
 			hidden.Clear();
