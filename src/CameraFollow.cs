@@ -130,9 +130,13 @@ public class CameraFollow : MonoBehaviour {
 	}
 	
 	public void ChangeTarget (Transform newTarget) {
-		lastTarget = target;
+		// Only the target being followed is saved: a change before the return keeps the saved
+		// target and width.
+		if (target == lastTarget) {
+			lastTarget = target;
+			lastWidth = width;
+		}
 		target = newTarget;
-		lastWidth = width;
 		horisonatlFixation = false;
 		// Clearing width centres the camera on the new target; the old width is kept for
 		// ReturnToPlayer.

@@ -455,12 +455,12 @@ public class EnemyAI : MonoBehaviour {
 				aimingAngleForAnimator = 0.5f;
 				anim.SetBool ("Aiming", false);
 
-					// Too far: move to a point (max+min)/1.5 from the player on this side; with
-					// the defaults that is 5.67 units away.
+					// Too far: move to a point midway between min and max from the player on this
+					// side; with the defaults that is 4.25 units away.
 					if(player.position.x > transform.position.x)
-						NewPointToMove(player.position.x - (maxCloserDistance + minCloserDistance) / 1.5f);
+						NewPointToMove(player.position.x - (maxCloserDistance + minCloserDistance) / 2f);
 					else
-						NewPointToMove(player.position.x + (maxCloserDistance + minCloserDistance) / 1.5f);
+						NewPointToMove(player.position.x + (maxCloserDistance + minCloserDistance) / 2f);
 				CancelInvoke("Shoot");
 
 			}else if(Mathf.Abs(player.position.x - transform.position.x) < minCloserDistance){
@@ -480,9 +480,9 @@ public class EnemyAI : MonoBehaviour {
 					aimingAngleForAnimator = 0.5f;
 					anim.SetBool ("Aiming", false);
 					if(player.position.x > transform.position.x)
-						NewPointToMove(player.position.x - (maxCloserDistance + minCloserDistance) / 1.3f);
+						NewPointToMove(player.position.x - (maxCloserDistance + minCloserDistance) / 2f);
 					else
-						NewPointToMove(player.position.x + (maxCloserDistance + minCloserDistance) / 1.3f);
+						NewPointToMove(player.position.x + (maxCloserDistance + minCloserDistance) / 2f);
 				}
 				
 			}
@@ -851,11 +851,13 @@ public class EnemyAI : MonoBehaviour {
 			if(rifle){
 				DropObj(transform.FindChild ("Model").FindChild("Body").FindChild("LeftHand").FindChild ("LeftHandBottom").FindChild ("Rifle"), 6);
 			}
+			// DropHelm clears the flag, so whether the enemy wore one is kept for the silent kill.
+			bool woreHelm = helm;
 			if(helm){
 				DropHelm();
 			}
 			
-			if(sk && !helm){
+			if(sk && !woreHelm){
 				player.GetComponent<PlayerMove>().playerCamera.ChangeTargetAndReturn(transform.FindChild("Model/Body"), 1.2f);
 				// Slow motion is set only for a silent kill without a helm.
 				Time.timeScale = 0.39f;

@@ -22,9 +22,9 @@ public class FlyingShip : MonoBehaviour
 		}
 		else
 		{
-			// Schedules another ReturnToA on every physics step while at B, so several may be
-			// pending before the first fires.
-			Invoke("ReturnToA", cooldown);
+			// One ReturnToA is pending at a time while the ship rests at B.
+			if (!IsInvoking("ReturnToA"))
+				Invoke("ReturnToA", cooldown);
 		}
 	}
 	

@@ -69,7 +69,7 @@ public class Hidence : MonoBehaviour
             // Taps are accepted as soon as the prompt starts growing.
             activity = true;
             display.localScale = Vector3.MoveTowards(display.localScale, new Vector3(1.4f, 1.4f, 1), displayShowSpeed * Time.deltaTime);
-			if (display.localScale==new Vector3(1,1,1))
+			if (display.localScale==new Vector3(1.4f,1.4f,1))
 			{
 				showingDisplay = false;
 			}

@@ -162,6 +162,10 @@ public class Level1CheckPointLoader : MonoBehaviour
 			Destroy(CheckPoint4);
 			Destroy(strikeTrigger);
 			Destroy(firstSoldierTrigger);
+			// Checkpoint 4 comes after checkpoint 3, so its removals are made too.
+			Destroy(CheckPoint3);
+			Destroy(firstSoldier);
+			Destroy(geneticTrigger);
 			
 			// Checkpoints 1 and 4 hide no strike button; checkpoint 1 keeps this loader alive,
 			// while 2 to 4 destroy it after the delay.

@@ -35,6 +35,8 @@ public class Level4OpenDoorButton : MonoBehaviour {
 			}
 			else{
 				OpenDoor();
+				// A close queued by an earlier press would shut the door early.
+				CancelInvoke("CloseDoor");
 				Invoke("CloseDoor", closeTime);
 			}
 		}

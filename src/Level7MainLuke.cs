@@ -63,6 +63,8 @@ public class Level7MainLuke : MonoBehaviour {
 		
 		
 		if (greenButtonPresed){
+			// This cancels a close queued by an earlier release.
+			CancelInvoke("CloseGreen");
 			// The first green press flies the camera for 4.5 s and opens the hatch at 2.5 s. On a
 			// Reload the dialogue is destroyed and input blocked 4 s. Otherwise the dialogue is
 			// shown.
@@ -76,8 +78,6 @@ public class Level7MainLuke : MonoBehaviour {
 					startDialogue.SetActive(true);
 					pm.BlockInput(0);
 				}
-				// This cancels a close queued by an earlier release.
-				CancelInvoke("CloseGreen");
 				// Horizontal velocity is zeroed so the player halts during the flight, and
 				// vertical velocity is kept.
 				pm.rigidbody2D.velocity = new Vector2 (0, pm.rigidbody2D.velocity.y);

@@ -19,7 +19,8 @@ public class Level8EnergyCenter : MonoBehaviour {
 
 	void OnTriggerEnter2D(Collider2D c)
 	{
-		if (c.tag == "Explosion") {
+		// One Broke a core, however many explosions touch it before its collider is off.
+		if (c.tag == "Explosion" && !IsInvoking("Broke")) {
 			Invoke("Broke",0.2f);
 		}
 	}

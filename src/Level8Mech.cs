@@ -177,6 +177,9 @@ public class Level8Mech : MonoBehaviour {
 	void CallAttack(){
 		// The counter goes past attacksCount[stage] to trigger a recharge. With an entry of 2, it
 		// makes two attacks, then recharges, and StopRecharge starts the cycle again.
+		// After the final hit no stage is left, so an attack that ends then starts no other.
+		if (currentDamageCount==attacksCount.Length)
+			return;
 		currentAttacksCount += 1;
 		if (currentAttacksCount>attacksCount[currentDamageCount]){
 			currentAttacksCount = 0;

@@ -10,7 +10,7 @@ public class MenuShip : MonoBehaviour {
 	void FixedUpdate () {
 		if (Vector3.Distance(B, transform.position) > 0.3)
 			transform.position = Vector3.MoveTowards(transform.position, B, Time.deltaTime * speed);
-		else
+		else if (!IsInvoking("ReturnToA"))
 			Invoke("ReturnToA", cooldown);
 	}
 

@@ -29,10 +29,10 @@ public class MobileButton : MonoBehaviour {
 		float diagonal =(Screen.width/Screen.dpi);
 		if (diagonal>12f) {
 			Transform transA = transform;
-			transA.position+=new Vector3((1f-transform.position.x)/2.3f,-transform.position.y/2f,transform.position.z);
+			transA.position+=new Vector3((1f-transform.position.x)/2.3f,-transform.position.y/2f,0);
 		} else if (diagonal>8f) {
 			Transform transA = transform;
-			transA.position+=new Vector3((1f-transform.position.x)/2.6f,-transform.position.y/2.2f,transform.position.z);
+			transA.position+=new Vector3((1f-transform.position.x)/2.6f,-transform.position.y/2.2f,0);
 		}
 
 	}

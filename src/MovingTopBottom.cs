@@ -21,7 +21,7 @@ public class MovingTopBottom : MonoBehaviour {
 		}
 	}
 	
-	void Update() {
+	void FixedUpdate() {
 		if (transform.localPosition.y < y1) {
 			transform.localPosition = new Vector3(transform.localPosition.x,y1,transform.localPosition.z);
 			target = new Vector3(transform.localPosition.x,y2+1,transform.localPosition.z);
@@ -40,8 +40,8 @@ public class MovingTopBottom : MonoBehaviour {
 		}
 			
 		if(moving) {
-			// Runs in Update, so this step of speed divided by deltaTime changes with the frame
-			// rate.
+			// Runs in FixedUpdate, as MovingLeftRight does, so the step is the same every physics
+			// step whatever the frame rate.
 			transform.localPosition = Vector3.MoveTowards(transform.localPosition,target,speed/Time.deltaTime);
 		}
 	}

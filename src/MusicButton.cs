@@ -43,6 +43,9 @@ public class MusicButton : MonoBehaviour {
 						PlayerPrefs.SetString("music", "n");
 						musicDown = true;
 					} else {
+						// A fade still running is ended at the full volume.
+						musicDown = false;
+						auds.volume = initilVolume;
 						auds.Play();
 						music = true;
 						guiText.text = "▶ ♬";

@@ -53,6 +53,7 @@ public class PlayerMove : MonoBehaviour {
 	private bool jump = false;
 	private bool strike = false;
 	private bool crouchingButton = false;
+	private bool crouchKeyHeld;
 
 	[HideInInspector]
 	public Animator anim;
@@ -206,10 +207,12 @@ public class PlayerMove : MonoBehaviour {
 
 			if(!robotLook){
 				if(CrouchButton.pressed || Input.GetKey(KeyCode.LeftShift)) {
-					// This toggles on every frame the key or button reads as held, so a long press
-					// flips crouch over and over. Whichever state is current when it is released
-					// is the one that stays.
-					crouchingButton = !crouchingButton;
+					// One toggle a press: a held key or button does not flip crouch again.
+					if(!crouchKeyHeld)
+						crouchingButton = !crouchingButton;
+					crouchKeyHeld = true;
+				}else{
+					crouchKeyHeld = false;
 				}
 
 				if(canRun){
@@ -253,6 +256,8 @@ public class PlayerMove : MonoBehaviour {
 
 			// The toggle is ignored while on a ladder or while the drone is returning.
 			if(!robotComebacking && b && notRobotLookAgainKey && !onLadder){
+				// A held key toggles once; it has to be released before the next toggle.
+				notRobotLookAgainKey = false;
 				if(robotLook && b){
 					robotLook = false;
 
@@ -573,7 +578,7 @@ public class PlayerMove : MonoBehaviour {
 
 			if(!hidden){
 				if(RobotDisplay.transform.localScale.y < 1){
-					RobotDisplay.transform.localScale = Vector2.MoveTowards(RobotDisplay.transform.localScale, new Vector3(1, 1, 1), 3.5f * Time.deltaTime);
+					RobotDisplay.transform.localScale = Vector3.MoveTowards(RobotDisplay.transform.localScale, new Vector3(1, 1, 1), 3.5f * Time.deltaTime);
 					if(RobotDisplay.transform.localPosition.x < 0.96f){
 						RobotDisplay.transform.localPosition = Vector3.MoveTowards(RobotDisplay.transform.localPosition, new Vector3(0.96f, 0, 0), 2.5f * Time.deltaTime);
 					}

@@ -39,7 +39,7 @@ public class RobotCollissionsBypass : MonoBehaviour {
 						else
 							speed = -bypassSpeed * 1.5f * Time.deltaTime;
 						this.rigidbody2D.AddForce (Vector2.up * speed);
-					} else if (Vector2.Angle (Vector2.up, contactPoint.normal) > 15.0f && Vector2.Angle (Vector2.up, contactPoint.normal) < 345.0f) { 
+					} else if (Vector2.Angle (Vector2.up, contactPoint.normal) > 15.0f && Vector2.Angle (Vector2.up, contactPoint.normal) <= 165.0f) { 
 						this.movingDirection = false; 
 					} else if (Vector2.Angle (Vector2.up, contactPoint.normal) > 165.0f && Vector2.Angle (Vector2.up, contactPoint.normal) < 195.0f) { 
 						this.movingDirection = true;

@@ -131,9 +131,8 @@ public class SearchingPlayer : MonoBehaviour
 			
 			if (!seeingPlayer)
 			{
-				// Assumes layer 0 has a clip; the caller only reaches this after the player is in
-				// range, unlike the guarded check in OnTriggerStay2D.
-				string clipName = playerAnim.GetCurrentAnimationClipState(0)[0].clip.name;
+				// Layer 0 may have no clip, as in a transition; then only layers 2 and 3 are heard.
+				string clipName = playerAnim.GetCurrentAnimationClipState(0).Length > 0 ? playerAnim.GetCurrentAnimationClipState(0)[0].clip.name : "";
 				bool noisyLayers = playerAnim.GetCurrentAnimationClipState(2).Length != 0 || playerAnim.GetCurrentAnimationClipState(3).Length != 0;
 				// && binds tighter than ||, so a playing layer 2 or 3 is heard at walk range
 				// regardless of distance check, while Walk needs distance <= rangeOfHearWalk.

@@ -35,7 +35,8 @@ public class EnemyTests : LevelHost
 	void PlayerAt(float x, string clip = "Idle")
 	{
 		player.transform.position = new Vector3(x, 0, 0);
-		anim.Play(clip, 0);
+		if (clip != null) anim.Play(clip, 0);
+		else ((System.Collections.IDictionary)typeof(Animator).GetField("playing", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(anim)).Remove(0);
 		Trigger(eyes, player);
 	}
 
@@ -135,6 +136,7 @@ public class EnemyTests : LevelHost
 	[InlineData("Run", 13, false)]
 	[InlineData("Walk", 4.5f, true)]
 	[InlineData("Walk", 6, false)]
+	[InlineData(null, 4.5f, false)]  // no clip on layer 0, as in a transition
 	public void HearingGoesByThePlayersClip(string clip, float behind, bool heard)
 	{
 		Start(0, 0);
@@ -176,14 +178,22 @@ public class EnemyTests : LevelHost
 	public void AFarPlayerIsApproachedAndACloseOneStruck()
 	{
 		Start(0, 0);
-		enemy.strikePossibility = 1;
+		enemy.strikePossibility = 0;
 		Patrol(0.1f);
 		PlayerAt(10);
-		Patrol(0.6f);
-		Patrol(1.5f);
-		// Too far: the enemy runs to (5.5 + 3) / 1.5 short of the player.
-		Assert.InRange(enemy.transform.position.x, 10 - 8.5f / 1.5f - 0.1f, 10 - 8.5f / 1.5f + 0.1f);
+		Patrol(2.1f);
+		// Too far: the enemy runs to midway between its distances, (5.5 + 3) / 2 short of the
+		// player, and shoots from there.
+		Assert.InRange(enemy.transform.position.x, 10 - 4.25f - 0.1f, 10 - 4.25f + 0.1f);
+		Patrol(2);
+		Assert.NotEmpty(Object.FindObjectsOfType<Bullet>());
 
+		// Too close and not striking, it backs off to the same distance.
+		player.transform.position = new Vector3(enemy.transform.position.x + 2, 0, 0);
+		Patrol(2);
+		Assert.InRange(enemy.transform.position.x, player.transform.position.x - 4.25f - 0.1f, player.transform.position.x - 4.25f + 0.1f);
+
+		enemy.strikePossibility = 1;
 		player.transform.position = new Vector3(enemy.transform.position.x + 2, 0, 0);
 		player.rigidbody2D.velocity = Vector2.zero;
 		Patrol(0.6f);
@@ -234,7 +244,8 @@ public class EnemyTests : LevelHost
 		Transform model = enemy.transform.Find("Model");
 		Transform rifle = model.Find("Body/LeftHand/LeftHandBottom/Rifle");
 		Transform helm = model.Find("Body/Head/Helm");
-		enemy.Die(3000, -1000);
+		// A helm takes the slow motion out of a silent kill.
+		enemy.Die(3000, -1000, true);
 		Assert.False(eyes.gameObject.activeSelf);
 		Assert.False(enemy.GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal(18, rifle.gameObject.layer);

@@ -539,6 +539,11 @@ public class LevelTests : LevelHost
 		Trigger(doorButton, player);
 		EngineLoop.Run(0.6f);
 		Assert.Equal(5, doorButton.door.transform.position.y, 2);
+		// A press after the cooldown keeps the door open for the whole closeTime from then.
+		EngineLoop.Run(1);
+		Trigger(doorButton, player);
+		EngineLoop.Run(6);
+		Assert.Equal(5, doorButton.door.transform.position.y, 2);
 
 		Level4PlatformDown down = Button<Level4PlatformDown>(1);
 		down.platform = Make("Platform");
@@ -656,6 +661,11 @@ public class LevelTests : LevelHost
 		Assert.Equal(main.greenObjectToShow, follow.target);
 		EngineLoop.Run(2.52f);
 		Assert.Contains("open", main.greenLukeAnimators[0].triggers);
+		Assert.True(main.greenLights[0].activeSelf);
+		// Pressed again within the half second, the hatch stays open.
+		Trigger(main.greenButtons[0], player, "OnTriggerExit2D");
+		Trigger(main.greenButtons[0], player);
+		EngineLoop.Run(0.52f);
 		Assert.True(main.greenLights[0].activeSelf);
 		Trigger(main.greenButtons[0], player, "OnTriggerExit2D");
 		EngineLoop.Run(0.52f);

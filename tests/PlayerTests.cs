@@ -191,7 +191,8 @@ public class PlayerTests : LevelHost
 	{
 		Start();
 		player.crouchMask = 1 << 8;
-		Press(KeyCode.LeftShift);
+		// A held key crouches once.
+		Press(KeyCode.LeftShift, 2);
 		Walk(1);
 		Assert.True(player.crouching);
 		Assert.True(anim.GetBool("Crouching"));
@@ -312,8 +313,8 @@ public class PlayerTests : LevelHost
 	public void DroneFliesWithTheInputAndComesBackOnASecondPress()
 	{
 		Start();
-		Press(KeyCode.RightControl);
-		EngineLoop.Step();
+		// A held key launches the drone once.
+		Press(KeyCode.RightControl, 3);
 		Assert.Null(robot.transform.parent);
 		Assert.Equal(robot.transform, follow.target);
 		Assert.True(robot.GetComponent<CircleCollider2D>().enabled);
@@ -395,6 +396,10 @@ public class PlayerTests : LevelHost
 		vy = robot.rigidbody2D.velocity.y;
 		Collide(bypass, wall, robot.transform.position, Vector2.right);
 		Assert.Equal(vy, robot.rigidbody2D.velocity.y);
+		// A contact from straight above turns it upward again.
+		EngineLoop.Run(0.5f);
+		Collide(bypass, wall, robot.transform.position, -Vector2.up);
+		Assert.True(bypass.movingDirection);
 	}
 
 	[Fact]
@@ -584,6 +589,8 @@ public class PlayerTests : LevelHost
 		Assert.Equal(8, cam.orthographicSize, 1);
 
 		Transform box = Make("Box").transform;
+		follow.ChangeTargetAndReturn(box, 1);
+		// A second change before the return still returns to the player.
 		follow.ChangeTargetAndReturn(box, 1);
 		Assert.Equal(box, follow.target);
 		Assert.Equal(0, follow.width);

@@ -158,9 +158,16 @@ public class WorldTests : LevelHost
 		Assert.True(ship.transform.position.x < 0);
 		EngineLoop.Run(0.5f);
 		Assert.True(platform.transform.localPosition.x < 4);
+		// One return to A a rest: the ship flies on.
+		Assert.True(ship.transform.position.x > -6);
 		lift.MovingAgain();
 		EngineLoop.Run(0.5f);
 		Assert.True(lift.transform.localPosition.y > 1);
+		// Paused, the lift stands still.
+		Time.timeScale = 0;
+		float y = lift.transform.localPosition.y;
+		EngineLoop.Step();
+		Assert.Equal(y, lift.transform.localPosition.y);
 	}
 
 	[Fact]
@@ -340,7 +347,7 @@ public class WorldTests : LevelHost
 	[InlineData(1, "ships JumpTrigger BoyTrigger boy PushTrigger startDialogue ElevatorCameraTrigger CheckPoint1 talkTrigger")]
 	[InlineData(2, "ships JumpTrigger BoyTrigger boy PushTrigger startDialogue ElevatorCameraTrigger CheckPoint1 PipeTrigger RobotTrigger CrouchTrigger PanelsTrigger ToDisactivate CheckPoint2 Loader")]
 	[InlineData(3, "ships JumpTrigger BoyTrigger boy PushTrigger startDialogue ElevatorCameraTrigger CheckPoint1 PipeTrigger RobotTrigger CrouchTrigger PanelsTrigger ToDisactivate CheckPoint2 CheckPoint3 firstSoldierTrigger firstSoldier geneticTrigger Loader")]
-	[InlineData(4, "ships JumpTrigger BoyTrigger boy PushTrigger startDialogue ElevatorCameraTrigger CheckPoint1 PipeTrigger RobotTrigger CrouchTrigger PanelsTrigger ToDisactivate CheckPoint2 CheckPoint4 strikeTrigger firstSoldierTrigger Loader")]
+	[InlineData(4, "ships JumpTrigger BoyTrigger boy PushTrigger startDialogue ElevatorCameraTrigger CheckPoint1 PipeTrigger RobotTrigger CrouchTrigger PanelsTrigger ToDisactivate CheckPoint2 CheckPoint3 CheckPoint4 strikeTrigger firstSoldierTrigger firstSoldier geneticTrigger Loader")]
 	public void Level1LoaderRebuildsEachCheckpoint(int checkPoint, string destroyed)
 	{
 		PlayerPrefs.SetInt("checkPoint", checkPoint);
