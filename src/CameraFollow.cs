@@ -130,10 +130,9 @@ public class CameraFollow : MonoBehaviour {
 	}
 	
 	public void ChangeTarget (Transform newTarget) {
-		// Only the target being followed is saved: a change before the return keeps the saved
-		// target and width.
+		// The width is saved only while the saved target is followed, so a change before the
+		// return keeps the saved target and width.
 		if (target == lastTarget) {
-			lastTarget = target;
 			lastWidth = width;
 		}
 		target = newTarget;
