@@ -1,4 +1,4 @@
-// Jobs 25 to 29: patrol, noticing the player, attack, the enemy's death, shots and blasts.
+// Patrol, noticing the player, attack, the enemy's death, shots and blasts.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 12 to 16: ads, the hint, the pause menu, restart and quit to the menu.
+// Ads, the hint, the pause menu, restart and quit to the menu.
 using AppodealAds.Unity.Api;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 36 to 43: each level's scripted sequences.
+// Each level's scripted sequences.
 using System.Linq;
 using UnityEngine;
 using Xunit;

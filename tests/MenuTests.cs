@@ -1,4 +1,4 @@
-// Jobs 1 to 11: the splash, the main menu and its buttons, the purchase, the Russian texts, the level loader.
+// The splash, the main menu and its buttons, the purchase, the Russian texts, the level loader.
 using System;
 using Android;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Jobs 17 to 24: the controls, moving, ladders, hiding, the drone, the strike, death and the camera.
+// The controls, moving, ladders, hiding, the drone, the strike, death and the camera.
 using System.Threading;
 using UnityEngine;
 using Xunit;

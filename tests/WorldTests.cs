@@ -1,4 +1,4 @@
-// Jobs 30 to 35: doors, elevators, buttons, props, checkpoints and their loaders, dialogues.
+// Doors, elevators, buttons, props, checkpoints and their loaders, dialogues.
 using System;
 using System.Linq;
 using System.Reflection;
