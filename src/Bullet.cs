@@ -15,7 +15,7 @@ public class Bullet : MonoBehaviour {
 		if (c.collider.tag == "Player") {
 			PlayerMove player = c.collider.GetComponent<PlayerMove>();
 			if(player){
-				GameObject blood = ((GameObject)Instantiate(Resources.Load("BloodFromBullet")));
+				GameObject blood = (GameObject)Instantiate(Resources.Load("BloodFromBullet"));
 				// The hit side is judged from where the bullet started, shifted back by 5 units
 				// times scale, so a shot fired from point-blank still pushes the target away from
 				// the shooter; scale is the shooter's facing, +1 or -1.
@@ -34,7 +34,7 @@ public class Bullet : MonoBehaviour {
 		}else if(c.collider.gameObject.layer == 12){
 			EnemyAI enemy = c.collider.GetComponent<EnemyAI>();
 			if(enemy){
-				GameObject blood = ((GameObject)Instantiate(Resources.Load("BloodFromBullet")));
+				GameObject blood = (GameObject)Instantiate(Resources.Load("BloodFromBullet"));
 				if((startPosition.x - 5f*scale) < c.collider.transform.position.x){
 					enemy.Die(6000, 5000);
 					blood.transform.localScale = new Vector3(-1,1,1);
@@ -64,7 +64,7 @@ public class Bullet : MonoBehaviour {
 		}else if(c.collider.gameObject.layer == 18){
 			// Layer 18 is the layer DropObj gives to dropped rifles and helms, so shot gear gets
 			// knocked and bleeds.
-			GameObject blood = ((GameObject)Instantiate(Resources.Load("BloodFromBullet")));
+			GameObject blood = (GameObject)Instantiate(Resources.Load("BloodFromBullet"));
 			blood.transform.position = transform.position;
 			blood.transform.localRotation = Quaternion.Euler(Vector3.zero);
 			//from left to right

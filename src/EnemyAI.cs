@@ -77,7 +77,7 @@ public class EnemyAI : MonoBehaviour {
 	public GameObject hidence;
 	private GameObject oldHidence; //when player leave hidence, enemy try find him there again
 	private RagDoll ragDoll;
-	private Component[] Steps;
+	private AudioSource[] Steps;
 	private AudioSource jumpSound;
 	private AudioSource headExplodeSound;
 	private AudioSource punchSound;
@@ -258,7 +258,7 @@ public class EnemyAI : MonoBehaviour {
 			offsetY = -0.7f;
 		}
 
-		RaycastHit2D floor = Physics2D.Raycast((Vector2)transform.position, new Vector2(transform.localScale.x, offsetY), 25, floorMask);
+		RaycastHit2D floor = Physics2D.Raycast(transform.position, new Vector2(transform.localScale.x, offsetY), 25, floorMask);
 		if(floor.collider != null){
 			//check if floor is box
 			if(floor.collider.tag == "Boxes"){
@@ -558,14 +558,14 @@ public class EnemyAI : MonoBehaviour {
 					GameObject bullet;
 					
 					if(rocketeer){
-						bullet = ((GameObject)Instantiate(Resources.Load("Rocket")));
+						bullet = (GameObject)Instantiate(Resources.Load("Rocket"));
 					}else{
-						bullet = ((GameObject)Instantiate(Resources.Load("Bullet")));
+						bullet = (GameObject)Instantiate(Resources.Load("Bullet"));
 					}
 
 				
 				// The muzzle points from the BulletsDirection child toward bulletsPosition.
-				Vector2 direction = (Vector2)(bulletsPosition.transform.position - bulletsPosition.transform.FindChild ("BulletsDirection").position);
+				Vector2 direction = bulletsPosition.transform.position - bulletsPosition.transform.FindChild ("BulletsDirection").position;
 
 				// Vector2.Angle gives 0 to 180 without sign, so the sign comes from comparing the
 				// heights of the two points.
@@ -617,12 +617,12 @@ public class EnemyAI : MonoBehaviour {
 			GameObject bullet;
 			
 			if(rocketeer){
-				bullet = ((GameObject)Instantiate(Resources.Load("Rocket")));
+				bullet = (GameObject)Instantiate(Resources.Load("Rocket"));
 			}else{
-				bullet = ((GameObject)Instantiate(Resources.Load("Bullet")));
+				bullet = (GameObject)Instantiate(Resources.Load("Bullet"));
 			}
 
-			Vector2 direction = (Vector2)(bulletsPosition.transform.position - bulletsPosition.transform.FindChild ("BulletsDirection").position);
+			Vector2 direction = bulletsPosition.transform.position - bulletsPosition.transform.FindChild ("BulletsDirection").position;
 
 			float angle = Vector2.Angle(Vector2.right*transform.localScale.x, direction);
 
@@ -671,7 +671,7 @@ public class EnemyAI : MonoBehaviour {
 
 	private void showShootFire(float scale = 1){
 		//show fire anim
-			GameObject fire = ((GameObject)Instantiate(Resources.Load("ShootFire")));
+			GameObject fire = (GameObject)Instantiate(Resources.Load("ShootFire"));
 			// The fire is mirrored by facing and made 3 times larger for a rocket.
 			fire.transform.localScale = new Vector3(currentTurn, 1 * scale, 1 * scale);
 			fire.transform.parent = bulletsPosition.transform;
@@ -824,7 +824,7 @@ public class EnemyAI : MonoBehaviour {
 	}
 
 	public void StepSound(){
-		AudioSource step = ((AudioSource)Steps[Random.Range(0, Steps.Length)]);
+		AudioSource step = Steps[Random.Range(0, Steps.Length)];
 		if(running){
 			step.volume = 1f;
 		}else{

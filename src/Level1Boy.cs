@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class Level1Boy : MonoBehaviour {
 
-	Component[] Steps;
+	AudioSource[] Steps;
 
 	// Use this for initialization
 	void Start () {
@@ -11,7 +11,7 @@ public class Level1Boy : MonoBehaviour {
 
 	public void StepSound(){
 		// Int Random.Range excludes the max, so any step source can be picked.
-		AudioSource s = (AudioSource)Steps [Random.Range(0, Steps.Length)];
+		AudioSource s = Steps [Random.Range(0, Steps.Length)];
 		s.volume = 1.0f;
 		s.Play();
 	}

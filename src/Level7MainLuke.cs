@@ -23,7 +23,7 @@ public class Level7MainLuke : MonoBehaviour {
 	bool firstTimeRedButton = true;
 	
 	void Start(){
-		animator = (Animator)gameObject.GetComponent ("Animator");
+		animator = GetComponent<Animator>();
 	}
 	
 	/// <summary>

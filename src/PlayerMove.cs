@@ -112,8 +112,8 @@ public class PlayerMove : MonoBehaviour {
 	private MobileButton CrouchButton;
 	private MobileButton StrikeButton;
 	private RagDoll ragDoll;
-	private Component[] Steps;
-	private Component[] Strikes;
+	private AudioSource[] Steps;
+	private AudioSource[] Strikes;
 	public GameObject boxDrag;
 	private bool robotComebacking = false;
 	private AudioSource beepSound;
@@ -123,7 +123,7 @@ public class PlayerMove : MonoBehaviour {
 	private bool gonnaDieFromFalling = false;
 
 	private void Start () {
-		anim = (Animator)gameObject.GetComponent ("Animator");
+		anim = GetComponent<Animator>();
 		boxCollider = GetComponent<BoxCollider2D>();
 		circleCollider = GetComponent<CircleCollider2D>();
 		WrenchRender = transform.FindChild("Model/Body/Wrench").gameObject;
@@ -383,8 +383,8 @@ public class PlayerMove : MonoBehaviour {
 							// to each side and 1.6 long, hits crouchMask. The player then stays
 							// crouched.
 							if(!crouchingButton || jump){
-								RaycastHit2D hit1 = Physics2D.Raycast((Vector2)transform.position - 0.75f * Vector2.right, Vector2.up, 1.6f, (int)crouchMask);
-								RaycastHit2D hit2 = Physics2D.Raycast((Vector2)transform.position + 0.75f * Vector2.right, Vector2.up, 1.6f, (int)crouchMask);
+								RaycastHit2D hit1 = Physics2D.Raycast((Vector2)transform.position - 0.75f * Vector2.right, Vector2.up, 1.6f, crouchMask);
+								RaycastHit2D hit2 = Physics2D.Raycast((Vector2)transform.position + 0.75f * Vector2.right, Vector2.up, 1.6f, crouchMask);
 								if(hit1.collider != null || hit2.collider != null){
 									crouchingButton = true;
 									jump = false;
@@ -589,9 +589,8 @@ public class PlayerMove : MonoBehaviour {
 			   	(System.DateTime.Now - RobotLookStartTime).TotalSeconds < robotPossibleTime
 			){
 				// Remaining drone time as a fraction of robotPossibleTime, from 1 down toward 0;
-				// with 10 s allowed and 7.5 s used, 2.5 / 10 gives 0.25. It runs through a string
-				// round trip, so the parse follows the current culture's number format.
-				float barScale = float.Parse(((robotPossibleTime - (System.DateTime.Now - RobotLookStartTime).TotalSeconds) / robotPossibleTime).ToString());
+				// with 10 s allowed and 7.5 s used, 2.5 / 10 gives 0.25.
+				float barScale = (float)((robotPossibleTime - (System.DateTime.Now - RobotLookStartTime).TotalSeconds) / robotPossibleTime);
 				RobotBar.localScale = new Vector3(barScale, RobotBar.localScale.y, RobotBar.localScale.z);
 				RobotDisplayProgressBar.transform.localScale = new Vector3(barScale, RobotDisplayProgressBar.transform.localScale.y, RobotDisplayProgressBar.transform.localScale.z);
 
@@ -798,7 +797,7 @@ public class PlayerMove : MonoBehaviour {
 		if((System.DateTime.Now - RobotLookStartTime).TotalSeconds > robotPossibleTime){
 			// After a timeout, the display blinks between red and white in 0.3 s phases counted
 			// from the start of the return.
-			if(Mathf.Floor(float.Parse((System.DateTime.Now - RobotComeBackStartTime).TotalSeconds.ToString()) / 0.3f) % 2 == 0){
+			if(Mathf.Floor((float)(System.DateTime.Now - RobotComeBackStartTime).TotalSeconds / 0.3f) % 2 == 0){
 				((SpriteRenderer)RobotDisplay.renderer).color = Color.red;
 			}else{
 				((SpriteRenderer)RobotDisplay.renderer).color = Color.white;
@@ -1094,7 +1093,7 @@ public class PlayerMove : MonoBehaviour {
 	}
 
 	public void StepSound(){
-		AudioSource a = (AudioSource)Steps[Random.Range(0, Steps.Length)];
+		AudioSource a = Steps[Random.Range(0, Steps.Length)];
 		if(crouching){
 			a.volume = 0.3f;
 		}else if(running){
@@ -1105,7 +1104,7 @@ public class PlayerMove : MonoBehaviour {
 		a.Play();
 	}	
 	public void StrikeSound(){
-		AudioSource a = (AudioSource)Strikes[Random.Range(0, Strikes.Length)];
+		AudioSource a = Strikes[Random.Range(0, Strikes.Length)];
 		a.Play();
 	}
 	public void BeepSound(){
