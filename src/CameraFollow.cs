@@ -59,7 +59,7 @@ public class CameraFollow : MonoBehaviour {
 			if (horisonatlFixation && !fallingMode) {
 				// With horizontal fixation the target's own y is cancelled, so the camera height
 				// stays at height + floorOffset regardless of the target's vertical motion.
-				newPos = target.TransformPoint(width,-target.transform.position.y+height+floorOffset,transform.position.z);	
+				newPos = target.TransformPoint(width,-target.position.y+height+floorOffset,transform.position.z);	
 			} else {
 				newPos = target.TransformPoint(width,height,transform.position.z); // point = pivot + offset(where camera needs to be)
 			}

@@ -19,7 +19,7 @@ public class CameraTrigger : MonoBehaviour {
 	private CameraFollow playerCamera;
 	
 	void Awake(){
-		 playerCamera = Camera.main.gameObject.GetComponent<CameraFollow>();
+		 playerCamera = Camera.main.GetComponent<CameraFollow>();
 	}
 	
 	/// <summary>

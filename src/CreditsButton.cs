@@ -21,7 +21,7 @@ public class CreditsButton : MonoBehaviour {
 			if (guiText.HitTest(Input.GetTouch(0).position))
 			{
 				if (Input.GetTouch(0).phase == TouchPhase.Began) {
-					MenuFader mf = Camera.main.camera.GetComponent<MenuFader>();
+					MenuFader mf = Camera.main.GetComponent<MenuFader>();
 
 					if (!mf.menuChosen)
 					{

@@ -86,7 +86,7 @@ public class EnemyAI : MonoBehaviour {
 
 	private void Start () {
 //		set target
-		player = GameObject.Find ("_Player").GetComponent<Transform>();
+		player = GameObject.Find ("_Player").transform;
 
 //		start to patroool
 		patrooling = false;

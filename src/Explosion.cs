@@ -11,7 +11,7 @@ public class Explosion : MonoBehaviour
 		// Random.Range with ints excludes the top, giving 0..360 degrees.
 		transform.rotation = Quaternion.Euler(0, 0, Random.Range(0, 361));
 		
-		CameraFollow camFol = Camera.main.camera.GetComponent<CameraFollow>();
+		CameraFollow camFol = Camera.main.GetComponent<CameraFollow>();
 		if (camFol)
 		{
 			camFol.StartShake(0.35f, 0.4f);

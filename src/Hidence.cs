@@ -111,12 +111,12 @@ public class Hidence : MonoBehaviour
 	/// </summary>
 	public void MakeShooting(){
 		if (!currentUsing)
-			transform.FindChild("Door").GetComponent<BoxCollider2D>().enabled = true;
+			door.GetComponent<BoxCollider2D>().enabled = true;
 	}
 	
 	public void UnMakeShooting(){
 		if (currentUsing)
-			transform.FindChild("Door").GetComponent<BoxCollider2D>().enabled = false;
+			door.GetComponent<BoxCollider2D>().enabled = false;
 	}
  
     void OnTriggerEnter2D(Collider2D something)
@@ -145,7 +145,7 @@ public class Hidence : MonoBehaviour
                 EnemyAI enemyAI = something.GetComponent<EnemyAI>();
                 if (enemyAI != null)
                 {
-                    something.GetComponent<EnemyAI>().hidence = gameObject;
+                    enemyAI.hidence = gameObject;
                 }
             }
         }
@@ -166,7 +166,7 @@ public class Hidence : MonoBehaviour
                 EnemyAI enemyAI = something.GetComponent<EnemyAI>();
                 if (enemyAI != null)
                 {
-                    something.GetComponent<EnemyAI>().hidence = null;
+                    enemyAI.hidence = null;
                 }
             }
         }

@@ -12,7 +12,7 @@ public class Level1AcidTrigger : MonoBehaviour {
 		} else if (c.tag == "Enemy" && c.GetType().Name == "CircleCollider2D") {
 			// Only the enemy's circle collider counts. The camera briefly follows its body before
 			// returning.
-			Camera.main.gameObject.GetComponent<CameraFollow>().ChangeTargetAndReturn(c.transform.FindChild("Model/Body"), 1.2f); 
+			Camera.main.GetComponent<CameraFollow>().ChangeTargetAndReturn(c.transform.FindChild("Model/Body"), 1.2f); 
 			c.gameObject.GetComponent<EnemyAI>().Die(1500.0f * c.transform.localScale.x, 0);
 			if (firstEnemyTrigger)
 				firstEnemyTrigger.SetActive(false);

@@ -24,7 +24,7 @@ public class Level1ActivatePanel : MonoBehaviour {
 
 	void Start(){
 		hScript = this.GetComponent<Hidence> ();
-		cam = Camera.main.gameObject.GetComponent<CameraFollow> ();
+		cam = Camera.main.GetComponent<CameraFollow> ();
 	}
 
 	void Update(){

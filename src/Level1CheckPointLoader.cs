@@ -56,7 +56,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			Destroy(PushTrigger);
 			Destroy(startDialogue);
 			
-			var c=Camera.main.gameObject.GetComponent<CameraFollow>();
+			var c=Camera.main.GetComponent<CameraFollow>();
 			c.width=ElevatorCameraTrigger.newWidth;
 			c.wantedSize=ElevatorCameraTrigger.newSize;
 			c.camera.orthographicSize=ElevatorCameraTrigger.newSize;
@@ -108,7 +108,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			
 			player.transform.position=CheckPoint1.transform.position;
 			
-			var floor=elevator.transform.FindChild("ElevatorFloor").transform;
+			var floor=elevator.transform.FindChild("ElevatorFloor");
 			floor.FindChild("FloorTriger").gameObject.SetActive(false);
 			floor.position=new Vector3(floor.position.x,elevator.floor1Y,floor.position.z);
 			
@@ -124,7 +124,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			// Same lower stop Level1ControlPanel.Restart sets after the pipe falls.
 			elevator.floor2Y=-27.59f;
 			
-			var floor=elevator.transform.FindChild("ElevatorFloor").transform;
+			var floor=elevator.transform.FindChild("ElevatorFloor");
 			floor.position=new Vector3(floor.position.x,elevator.floor1Y,floor.position.z);
 			
 			Invoke("HideStrikeButton",0.2f);
@@ -135,7 +135,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			
 			elevator.floor2Y=-27.59f;
 			
-			var floor=elevator.transform.FindChild("ElevatorFloor").transform;
+			var floor=elevator.transform.FindChild("ElevatorFloor");
 			floor.position=new Vector3(floor.position.x,elevator.floor1Y,floor.position.z);
 			
 			Invoke("HideStrikeButton",0.2f);
@@ -154,7 +154,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			
 			elevator.floor2Y=-27.59f;
 			
-			var floor=elevator.transform.FindChild("ElevatorFloor").transform;
+			var floor=elevator.transform.FindChild("ElevatorFloor");
 			floor.position=new Vector3(floor.position.x,elevator.floor2Y,floor.position.z);
 			
 			floor.FindChild("FloorTriger").gameObject.SetActive(false);

@@ -28,8 +28,7 @@ public class Level2DownButton: MonoBehaviour
 		    // 2.2 s. The camera returns at 3 s.
 		    if(firstTime )
 		    {
-				CameraFollow camera = playerMove.playerCamera.GetComponent<CameraFollow>();
-				camera.ChangeTarget(door.transform.parent);
+				playerMove.playerCamera.ChangeTarget(door.transform.parent);
 				firstTime = false;
 				Invoke("ReturnCamera", 3);
 				Invoke("OpenDoor",0.7f);
@@ -62,8 +61,7 @@ public class Level2DownButton: MonoBehaviour
     
     private void ReturnCamera()
     {
-	    CameraFollow camera = playerMove.playerCamera.GetComponent<CameraFollow>();
-	    camera.ReturnToPlayer();
+	    playerMove.playerCamera.ReturnToPlayer();
     }
 	
 }

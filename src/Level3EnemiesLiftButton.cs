@@ -18,7 +18,7 @@ public class Level3EnemiesLiftButton : MonoBehaviour {
 	{
 		if (canBePresed == true) {
 			// Input is blocked 0.05 s longer than the 3.1 s camera fly-over.
-			Camera.main.gameObject.GetComponent<CameraFollow>().ChangeTargetAndReturn(elevator.transform.FindChild("ElevatorFloor"), 3.1f); 
+			Camera.main.GetComponent<CameraFollow>().ChangeTargetAndReturn(elevator.transform.FindChild("ElevatorFloor"), 3.1f); 
 			pm.BlockInput(3.15f);
 			canBePresed = false;
 			// Enemy delays count back from the cooldown. With a cooldown of 10, enemy 1 patrols at

@@ -26,8 +26,7 @@ public class Level4OpenDoorButton : MonoBehaviour {
 			// The first press flies the camera to the door and blocks input. With the defaults,
 			// the door opens at 3.5 s and closes at 8.5 s, and the camera returns at 9 s.
 			if (firstTimeFlyCameraTime != 0 && firstTime == true){
-				CameraFollow camFol = playerMove.playerCamera.GetComponent<CameraFollow>();
-				camFol.ChangeTargetAndReturn(door.transform.parent,firstTimeFlyCameraTime + closeTime - 1.5f);
+				playerMove.playerCamera.ChangeTargetAndReturn(door.transform.parent,firstTimeFlyCameraTime + closeTime - 1.5f);
 				firstTime = false;
 				playerMove.blockInput = true;
 				Invoke("OpenDoor",firstTimeFlyCameraTime);

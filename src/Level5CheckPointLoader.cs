@@ -15,7 +15,7 @@ public class Level5CheckPointLoader : MonoBehaviour {
 			Destroy(CheckPoint1);
 			// Checkpoint 1 sets the camera's left limit to 38 and shows the wall. It also disables
 			// the door trigger and its parent's Door.
-			Camera.main.camera.GetComponent<CameraFollow>().minX = 38;
+			Camera.main.GetComponent<CameraFollow>().minX = 38;
 			wall.SetActive(true);
 			
 			doorTrigger.SetActive(false);

@@ -10,7 +10,7 @@ public class Level5DoorButton : MonoBehaviour {
 	float initialDamping;
 	
 	void Start(){
-		cf = Camera.main.camera.GetComponent<CameraFollow>();
+		cf = Camera.main.GetComponent<CameraFollow>();
 		initialDamping = cf.damping;
 	}
 	

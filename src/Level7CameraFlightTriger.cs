@@ -16,7 +16,7 @@ public class Level7CameraFlightTriger : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter2D(){
 		pm.BlockInput(blockTime);
-		Camera.main.camera.GetComponent<CameraFollow>().ChangeTargetAndReturn(objectToShow, cameraTime);	
+		Camera.main.GetComponent<CameraFollow>().ChangeTargetAndReturn(objectToShow, cameraTime);	
 		Destroy(this.gameObject);
 	}
 }

@@ -26,7 +26,7 @@ public class Level7CheckPointLoader : MonoBehaviour {
 			player.transform.position = CheckPoint2.transform.position;
 			Destroy(CheckPoint1);
 			// Checkpoint 2 raises the camera's right limit to 400 and keeps CameraTrigger.
-			Camera.main.camera.GetComponent<CameraFollow>().maxX = 400;	
+			Camera.main.GetComponent<CameraFollow>().maxX = 400;	
 			ElevatorFloor.localPosition = new Vector3(ElevatorFloor.localPosition.x, ElevatorFloor.parent.GetComponent<Elevator>().floor1Y, ElevatorFloor.localPosition.z);
 			Destroy(CheckPoint2);
 		}

@@ -17,7 +17,7 @@ public class Level8CheckPointLoader : MonoBehaviour {
 			player.transform.position = CheckPoint2.transform.position;
 			Destroy(CheckPoint2);
 			// The camera's minX is set to this checkpoint's value.
-			Camera.main.camera.GetComponent<CameraFollow>().minX = 38f;
+			Camera.main.GetComponent<CameraFollow>().minX = 38f;
 		}
 	}
 }

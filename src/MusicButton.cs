@@ -20,8 +20,8 @@ public class MusicButton : MonoBehaviour {
 		}
 		//adjust size of text to screen
 		guiText.fontSize = (int)(Screen.height * 0.09375f) - 4;
-		initilVolume = GameObject.FindGameObjectWithTag("MainCamera").audio.volume;
 		auds = GameObject.FindGameObjectWithTag("MainCamera").audio;
+		initilVolume = auds.volume;
 	}
 
 	void Cooldown() {
@@ -58,7 +58,7 @@ public class MusicButton : MonoBehaviour {
 		if (musicDown)
 		{
 			auds.volume = Mathf.MoveTowards(auds.volume, 0, Time.deltaTime * fadingSpeed);
-			if (GameObject.FindGameObjectWithTag("MainCamera").audio.volume < 0.005f){
+			if (auds.volume < 0.005f){
 				auds.volume = initilVolume;
 				auds.Stop();
 				musicDown = false;

@@ -20,7 +20,7 @@ public class NewGameButton : MonoBehaviour {
 			if (guiText.HitTest(Input.GetTouch(0).position))
 			{
 				if (Input.GetTouch(0).phase == TouchPhase.Began) {
-					MenuFader mf = Camera.main.camera.GetComponent<MenuFader>();
+					MenuFader mf = Camera.main.GetComponent<MenuFader>();
 
 					if (!mf.menuChosen)
 					{

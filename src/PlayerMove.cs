@@ -142,7 +142,7 @@ public class PlayerMove : MonoBehaviour {
 
 		CheckAndTurn((sbyte)transform.localScale.x);
 
-		playerCamera = Camera.main.transform.gameObject.GetComponent<CameraFollow>();
+		playerCamera = Camera.main.GetComponent<CameraFollow>();
 		playerCamera.horisonatlFixation = currentHorisontalFixation;
 
 		robotLight = transform.FindChild("Robot/Spotlight").gameObject;

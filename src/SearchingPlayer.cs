@@ -34,7 +34,7 @@ public class SearchingPlayer : MonoBehaviour
 	{
 		enemySelf = transform.parent;
 		enemyAi = enemySelf.GetComponent<EnemyAI>();
-		player = GameObject.Find("_Player").GetComponent<Transform>();
+		player = GameObject.Find("_Player").transform;
 		playerAnim = player.GetComponent<Animator>();
 		playerMove = player.GetComponent<PlayerMove>();
 		// The trigger must reach the farther of sight and run-hearing range, or the player is

@@ -14,7 +14,7 @@ public class SilentKill : MonoBehaviour {
 	void Start(){
 		enemy = this.transform.parent;
 		enemyAi = enemy.GetComponent<EnemyAI> ();
-		player = GameObject.Find ("_Player").GetComponent<Transform> ();
+		player = GameObject.Find ("_Player").transform;
 		playerMove = player.GetComponent<PlayerMove> ();
 		// Rifle guards get a wider stop distance: 0.2 + 1.5 = 1.7 with the default value.
 		if (enemyAi.rifle)
