@@ -56,7 +56,7 @@ public class AdManager : MonoBehaviour, IRewardedVideoAdListener
 		}
 		if (banner && Appodeal.isLoaded(Appodeal.BANNER))
 		{
-			Appodeal.show(8);
+			Appodeal.show(Appodeal.BANNER_BOTTOM);
 			banner = false;
 		}
 		if (ad || banner)
@@ -67,7 +67,7 @@ public class AdManager : MonoBehaviour, IRewardedVideoAdListener
 
 	public void ShowVideo()
 	{
-		Appodeal.show(128);
+		Appodeal.show(Appodeal.REWARDED_VIDEO);
 	}
 
 	#region rewardedvideo callback handlers

@@ -28,7 +28,7 @@ public class Bullet : MonoBehaviour {
 					blood.transform.localScale = new Vector3(1,1,1);
 				}
 				blood.transform.position = transform.position;
-				blood.transform.localRotation = Quaternion.Euler(Vector3.zero);
+				blood.transform.localRotation = Quaternion.identity;
 			}
 
 		}else if(c.collider.gameObject.layer == 12){
@@ -43,7 +43,7 @@ public class Bullet : MonoBehaviour {
 					blood.transform.localScale = new Vector3(1,1,1);
 				}
 				blood.transform.position = transform.position;
-				blood.transform.localRotation = Quaternion.Euler(Vector3.zero);
+				blood.transform.localRotation = Quaternion.identity;
 			}
 		}else if(c.collider.tag == "Hidence"){
 			// A bullet that reaches an occupied hiding place kills the player with no knockback
@@ -66,7 +66,7 @@ public class Bullet : MonoBehaviour {
 			// knocked and bleeds.
 			GameObject blood = (GameObject)Instantiate(Resources.Load("BloodFromBullet"));
 			blood.transform.position = transform.position;
-			blood.transform.localRotation = Quaternion.Euler(Vector3.zero);
+			blood.transform.localRotation = Quaternion.identity;
 			//from left to right
 			if((startPosition.x - 5f*scale) < c.collider.transform.position.x){
 				c.collider.rigidbody2D.AddForce(new Vector2(2000f,0));
@@ -76,7 +76,7 @@ public class Bullet : MonoBehaviour {
 				blood.transform.localScale = new Vector3(1,1,1);
 			}
 			blood.transform.position = transform.position;
-			blood.transform.localRotation = Quaternion.Euler(Vector3.zero);
+			blood.transform.localRotation = Quaternion.identity;
 		}
 		// Every hit destroys the bullet, including hits on things that match no branch.
 		Destroy (gameObject);

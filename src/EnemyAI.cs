@@ -676,7 +676,7 @@ public class EnemyAI : MonoBehaviour {
 			fire.transform.localScale = new Vector3(currentTurn, 1 * scale, 1 * scale);
 			fire.transform.parent = bulletsPosition.transform;
 			fire.transform.localPosition = Vector3.zero;
-			fire.transform.localRotation = Quaternion.Euler(Vector3.zero);
+			fire.transform.localRotation = Quaternion.identity;
 
 			player.GetComponent<PlayerMove>().playerCamera.SingleShake();
 

@@ -98,8 +98,8 @@ public class Hidence : MonoBehaviour
         if (closingDoor){
 			// opened turns false as soon as closing starts, before the door is back at full scale.
 			opened = false;
-            door.localScale = Vector3.MoveTowards(door.localScale, new Vector3(1, 1, 1), displayShowSpeed * Time.deltaTime);
-			if (door.localScale==new Vector3(1,1,1))
+            door.localScale = Vector3.MoveTowards(door.localScale, Vector3.one, displayShowSpeed * Time.deltaTime);
+			if (door.localScale==Vector3.one)
 			{
 				closingDoor = false;
 			}

@@ -15,7 +15,7 @@ public class Level1BoyTrigger : MonoBehaviour {
 		GetComponent<BoxCollider2D> ().enabled = false;
 		runBoy = true ;
 		boy.GetComponent<Animator> ().SetTrigger ("Run");
-		boy.transform.localScale = new Vector3 (1.0f, 1.0f, 1.0f);
+		boy.transform.localScale = Vector3.one;
 		pe.particleSystem.emissionRate = 0.0f;
 		Invoke ("EndThis", destroyTime);
 	}

@@ -141,7 +141,7 @@ public class Level8Mech : MonoBehaviour {
 		// parent so it does not follow the mech.
 		b.transform.parent = bulletsPosition.transform;
 		b.transform.localPosition = Vector3.zero;
-		b.transform.localRotation = Quaternion.Euler (Vector3.zero);
+		b.transform.localRotation = Quaternion.identity;
 		// The direction runs from the BulletsDirection child toward bulletsPosition.
 		Vector2 v = bulletsPosition.transform.position-bulletsPosition.transform.FindChild("BulletsDirection").position;
 		b.rigidbody2D.velocity = v.normalized * bulletSpeed;
@@ -160,7 +160,7 @@ public class Level8Mech : MonoBehaviour {
 		sf.transform.localScale = new Vector3 (transform.localScale.x*-1, 1, 1);
 		sf.transform.parent = bulletsPosition.transform;
 		sf.transform.localPosition = Vector3.zero;
-		sf.transform.localRotation = Quaternion.Euler (Vector3.zero);
+		sf.transform.localRotation = Quaternion.identity;
 		ShakeCamera ();
 	}
 

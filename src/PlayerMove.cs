@@ -578,7 +578,7 @@ public class PlayerMove : MonoBehaviour {
 
 			if(!hidden){
 				if(RobotDisplay.transform.localScale.y < 1){
-					RobotDisplay.transform.localScale = Vector3.MoveTowards(RobotDisplay.transform.localScale, new Vector3(1, 1, 1), 3.5f * Time.deltaTime);
+					RobotDisplay.transform.localScale = Vector3.MoveTowards(RobotDisplay.transform.localScale, Vector3.one, 3.5f * Time.deltaTime);
 					if(RobotDisplay.transform.localPosition.x < 0.96f){
 						RobotDisplay.transform.localPosition = Vector3.MoveTowards(RobotDisplay.transform.localPosition, new Vector3(0.96f, 0, 0), 2.5f * Time.deltaTime);
 					}
@@ -632,7 +632,7 @@ public class PlayerMove : MonoBehaviour {
 						robotLight.transform.localRotation = Quaternion.RotateTowards(robotLight.transform.localRotation, Quaternion.Euler(new Vector3(40, robotLight.transform.localEulerAngles.y, 0)), slerpSpeed * Time.deltaTime);
 					}
 				}else{
-					RobotBody.localRotation = Quaternion.RotateTowards(RobotBody.localRotation, Quaternion.Euler(new Vector3(0f, 0f, 0f)), slerpSpeed * Time.deltaTime);
+					RobotBody.localRotation = Quaternion.RotateTowards(RobotBody.localRotation, Quaternion.identity, slerpSpeed * Time.deltaTime);
 					if(robotLight){
 						robotLight.transform.localRotation = Quaternion.RotateTowards(robotLight.transform.localRotation, Quaternion.Euler(new Vector3(20, robotLight.transform.localEulerAngles.y, 0)), slerpSpeed * Time.deltaTime);
 					}
@@ -780,7 +780,7 @@ public class PlayerMove : MonoBehaviour {
 			playerCamera.lastWidth = initialCameraWidth;
 			RobotComeBackStartTime = System.DateTime.Now;
 			Robot.transform.parent = transform;
-			RobotBody.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+			RobotBody.localRotation = Quaternion.identity;
 			RobotBar.renderer.enabled = false;
 			RobotBar.localScale = new Vector3(1, RobotBar.localScale.y, RobotBar.localScale.z);
 			((SpriteRenderer)RobotBar.renderer).color = new Color(0, 255, 0);
@@ -1048,7 +1048,7 @@ public class PlayerMove : MonoBehaviour {
 			circleCollider.enabled = false;
 			boxCollider.enabled = false;
 			rigidbody2D.isKinematic = false;
-			rigidbody2D.velocity = new Vector3(0, 0, 0);
+			rigidbody2D.velocity = Vector2.zero;
 			CancelInvoke("HideWeaponAfterTime");
 
 			ragDoll.MakeRagDoll(xForce, yForce, false);

@@ -18,7 +18,7 @@ public class ShootFire : MonoBehaviour
 	{
 		if (increasing)
 		{
-			transform.localScale = Vector3.MoveTowards(transform.localScale, new Vector3(1, 1, 1), speed * Time.deltaTime);
+			transform.localScale = Vector3.MoveTowards(transform.localScale, Vector3.one, speed * Time.deltaTime);
 		}
 		else
 		{
