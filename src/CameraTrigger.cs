@@ -50,10 +50,10 @@ public class CameraTrigger : MonoBehaviour {
 		}
 		// For the int flags, 1 turns the mode on and any other nonzero value turns it off.
 		if(fallingMode != 0){
-			playerCamera.fallingMode = fallingMode == 1?true:false;	
+			playerCamera.fallingMode = fallingMode == 1;	
 		}
 		if(newHorisontalFixation != 0){
-			playerCamera.horisonatlFixation = newHorisontalFixation == 1?true:false;	
+			playerCamera.horisonatlFixation = newHorisontalFixation == 1;	
 		}
 		
 		if(destroy){

@@ -189,7 +189,6 @@ public class EnemyAI : MonoBehaviour {
 
 
 			aimingAngleForAnimator = 0.5f;
-			aimingAngleForAnimator = 0.5f;
 			anim.SetBool ("Aiming", false);
 
 
@@ -511,7 +510,7 @@ public class EnemyAI : MonoBehaviour {
 				aimingAngleForAnimator = 0.5f;
 				anim.SetBool ("Aiming", true);
 				//shoot to hidence
-				Invoke ("ShootHidenceLaunch", 0.35f);
+				Invoke ("ShootHidence", 0.35f);
 			}else if(tryLoosingPlayer){
 
 				// Two seconds after losing sight, walk toward the last seen spot; patrol resumes
@@ -541,12 +540,6 @@ public class EnemyAI : MonoBehaviour {
 
 	private void NotOnlyStrikes(){
 		onlyStrikes = false;
-	}
-
-	private void ShootHidenceLaunch(){
-
-		ShootHidence();
-
 	}
 
 	public void ShootHidence() {
@@ -673,7 +666,7 @@ public class EnemyAI : MonoBehaviour {
 		//show fire anim
 			GameObject fire = (GameObject)Instantiate(Resources.Load("ShootFire"));
 			// The fire is mirrored by facing and made 3 times larger for a rocket.
-			fire.transform.localScale = new Vector3(currentTurn, 1 * scale, 1 * scale);
+			fire.transform.localScale = new Vector3(currentTurn, scale, scale);
 			fire.transform.parent = bulletsPosition.transform;
 			fire.transform.localPosition = Vector3.zero;
 			fire.transform.localRotation = Quaternion.identity;

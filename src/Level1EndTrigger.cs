@@ -14,8 +14,7 @@ public class Level1EndTrigger : MonoBehaviour {
    	
 		// Assumes the scene name is five characters followed by the level number; int.Parse throws
 		// otherwise.
-		string str=Application.loadedLevelName.Substring(5);
-    	currentLevel=int.Parse(str);
+    	currentLevel=int.Parse(Application.loadedLevelName.Substring(5));
     
     	int maxlvl=PlayerPrefs.GetInt("levelsPassed",0);
         // levelsPassed only ever increases.

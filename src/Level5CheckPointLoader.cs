@@ -28,8 +28,7 @@ public class Level5CheckPointLoader : MonoBehaviour {
 			Destroy(boss2);
 			player.transform.position = CheckPoint2.transform.position;
 			Destroy(CheckPoint2);
-			PlayerMove pm = player.GetComponent<PlayerMove>();
-			pm.robotCameraWidthOffset = -7;
+			player.GetComponent<PlayerMove>().robotCameraWidthOffset = -7;
 		}
 	}
 }

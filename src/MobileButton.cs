@@ -28,11 +28,9 @@ public class MobileButton : MonoBehaviour {
 		// toward the right edge and lower the height, with a stronger pull above 12.
 		float diagonal =(Screen.width/Screen.dpi);
 		if (diagonal>12f) {
-			Transform transA = transform;
-			transA.position+=new Vector3((1f-transform.position.x)/2.3f,-transform.position.y/2f,0);
+			transform.position+=new Vector3((1f-transform.position.x)/2.3f,-transform.position.y/2f,0);
 		} else if (diagonal>8f) {
-			Transform transA = transform;
-			transA.position+=new Vector3((1f-transform.position.x)/2.6f,-transform.position.y/2.2f,0);
+			transform.position+=new Vector3((1f-transform.position.x)/2.6f,-transform.position.y/2.2f,0);
 		}
 
 	}

@@ -714,8 +714,7 @@ public class PlayerMove : MonoBehaviour {
 	/// applies.
 	/// </summary>
 	public void CheckAndTurn(sbyte wantedTurn){
-		if(currentTurn == wantedTurn){
-		}else{
+		if(currentTurn != wantedTurn){
 			if(wantedTurn > 0){
 				if(!dead){
 					WrenchRender.SetActive(true);
