@@ -78,7 +78,7 @@ public class AdManager : MonoBehaviour, IRewardedVideoAdListener
 	/// Finishing the rewarded video opens the hint for the current level and checkpoint.
 	/// </summary>
 	public void onRewardedVideoFinished(int amount, string name) {
-        InGameMenuHintButon.ShowHint();
+        InGameMenuHintButton.ShowHint();
 	}
 	public void onRewardedVideoShown() { }
 	#endregion

@@ -4,7 +4,7 @@ public class InGameMenuButton : MonoBehaviour
 {
     public GameObject inGameMenu;
     public GuiManager gm;
-    public InGameMenuNoButon noButton;
+    public InGameMenuNoButton noButton;
     public bool cooldown;
     /// <summary>
     /// Counts Update frames, not seconds. After the menu closes, the button ignores input for 12

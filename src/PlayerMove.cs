@@ -762,7 +762,7 @@ public class PlayerMove : MonoBehaviour {
 	void RobotComebacking(){
 		if(!robotComebacking){
 			robotComebacking = true;
-			Robot.GetComponent<RobotCollissionsBypass>().robotComebacking = true;
+			Robot.GetComponent<RobotCollisionsBypass>().robotComebacking = true;
 			// Layers 30 and 9 are swapped here and restored on arrival.
 			Robot.layer = 30;
 			if(playerCamera.target == Robot.transform ){
@@ -847,8 +847,8 @@ public class PlayerMove : MonoBehaviour {
 			}
 			Robot.transform.localPosition = RobotPosition;
 			Destroy(Robot.rigidbody2D);
-			Robot.GetComponent<RobotCollissionsBypass>().robotComebacking = false;
-			Robot.GetComponent<RobotCollissionsBypass>().movingDirection  = true;
+			Robot.GetComponent<RobotCollisionsBypass>().robotComebacking = false;
+			Robot.GetComponent<RobotCollisionsBypass>().movingDirection  = true;
 			anim.SetBool("RobotLook", false);
 			Robot.GetComponent<CircleCollider2D>().enabled = false;
 			((SpriteRenderer)RobotDisplay.renderer).color = Color.white;

@@ -77,7 +77,7 @@ public class InGameMenuTests : LevelHost
 	{
 		Application.loadedLevelName = scene;
 		PlayerPrefs.SetInt("checkPoint", checkPoint);
-		InGameMenuHintButon.ShowHint();
+		InGameMenuHintButton.ShowHint();
 		Assert.Equal("https://youtu.be/" + video, Application.openedURL);
 	}
 

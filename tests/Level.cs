@@ -108,7 +108,7 @@ public abstract class LevelHost : Host
 		ragDoll = Doll(p);
 		Part("Model/Body/Head/Eye", p, typeof(SpriteRenderer));
 
-		robot = Part("Robot", p, typeof(CircleCollider2D), typeof(AudioSource), typeof(RobotCollissionsBypass));
+		robot = Part("Robot", p, typeof(CircleCollider2D), typeof(AudioSource), typeof(RobotCollisionsBypass));
 		robot.tag = "Robot";
 		robot.layer = 9;
 		robot.GetComponent<CircleCollider2D>().enabled = false;
@@ -144,12 +144,12 @@ public abstract class LevelHost : Host
 		menu = inGameMenu.gameObject;
 		button.inGameMenu = menu;
 		button.gm = gui;
-		button.noButton = MenuText<InGameMenuNoButon>("No", menu.transform, 0.5f);
+		button.noButton = MenuText<InGameMenuNoButton>("No", menu.transform, 0.5f);
 		button.noButton.gm = gui;
 		button.noButton.menuButton = menuButton;
 		MenuText<InGameMenuYesButton>("Yes", menu.transform, 0.6f).gm = gui;
 		MenuText<InGameMenuRestartButton>("Restart", menu.transform, 0.4f).gm = gui;
-		MenuText<InGameMenuHintButon>("Hint", menu.transform, 0.3f);
+		MenuText<InGameMenuHintButton>("Hint", menu.transform, 0.3f);
 
 		follow.target = p;
 		cam.audio.Play();

@@ -711,7 +711,7 @@ public class LevelTests : LevelHost
 		Assert.False(button.lights[0].activeSelf);
 		Assert.Equal(x, button.platformsH[0].transform.localPosition.x);
 
-		Level7CameraFlightTriger flight = Make<Level7CameraFlightTriger>("Flight");
+		Level7CameraFlightTrigger flight = Make<Level7CameraFlightTrigger>("Flight");
 		flight.objectToShow = Make("Bridge").transform;
 		flight.pm = player;
 		flight.cameraTime = 2;

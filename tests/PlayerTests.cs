@@ -383,7 +383,7 @@ public class PlayerTests : LevelHost
 		Input.SetKey(KeyCode.RightArrow, false);
 		Press(KeyCode.RightControl);
 		EngineLoop.Step();
-		RobotCollissionsBypass bypass = robot.GetComponent<RobotCollissionsBypass>();
+		RobotCollisionsBypass bypass = robot.GetComponent<RobotCollisionsBypass>();
 		Assert.True(bypass.robotComebacking);
 		BoxCollider2D wall = Make<BoxCollider2D>("Wall");
 		float vy = robot.rigidbody2D.velocity.y;

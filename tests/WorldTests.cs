@@ -23,7 +23,7 @@ public class WorldTests : LevelHost
 		elevator.blockTime = 1;
 		Transform floor = Make("ElevatorFloor", elevator.transform).transform;
 		floor.localPosition = new Vector3(0, floor1Y, 0);
-		Make<ElevateTrigget>("FloorTriger", floor);
+		Make<ElevateTrigger>("FloorTriger", floor);
 		return elevator;
 	}
 
@@ -74,7 +74,7 @@ public class WorldTests : LevelHost
 		Elevator elevator = ElevatorRig(0, 10);
 		ElevatorTrigger call = Make<ElevatorTrigger>("Call2", elevator.transform);
 		call.thisFLoor = 2;
-		ElevateTrigget toggle = elevator.GetComponentInChildren<ElevateTrigget>();
+		ElevateTrigger toggle = elevator.GetComponentInChildren<ElevateTrigger>();
 		EngineLoop.Step();
 		Trigger(call, player);
 		Assert.True(elevator.audio.isPlaying);

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class InGameMenuNoButon : MonoBehaviour
+public class InGameMenuNoButton : MonoBehaviour
 {
     public GameObject menuButton;
     public GuiManager gm;

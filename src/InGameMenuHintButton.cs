@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class InGameMenuHintButon : MonoBehaviour
+public class InGameMenuHintButton : MonoBehaviour
 {
     bool touched;
 	void Start ()

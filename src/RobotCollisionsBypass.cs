@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Climbs the robot over obstacles while it returns; it only acts when robotComebacking is set.
 /// </summary>
-public class RobotCollissionsBypass : MonoBehaviour {
+public class RobotCollisionsBypass : MonoBehaviour {
 
 	private bool notCoolDown = true;
 	public float bypassSpeed = 100.0f; 

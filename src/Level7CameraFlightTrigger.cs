@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Level7CameraFlightTriger : MonoBehaviour {
+public class Level7CameraFlightTrigger : MonoBehaviour {
 	
 	public Transform objectToShow;
 	public PlayerMove pm;

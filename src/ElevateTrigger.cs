@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ElevateTrigget : MonoBehaviour {
+public class ElevateTrigger : MonoBehaviour {
 
 	
 	private Elevator script;
