@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 [System.Serializable]
 public class ShakePrefs
@@ -15,7 +16,7 @@ public class CameraFollow : MonoBehaviour {
 	public float width = 3f;
 	public float damping = 5;
 	public float floorOffset;
-	public bool horisonatlFixation = true;
+	[FormerlySerializedAs("horisonatlFixation")] public bool horizontalFixation = true;
 	public float minX;
 	public float maxX;
 	public float wantedSize;
@@ -56,7 +57,7 @@ public class CameraFollow : MonoBehaviour {
 			
 			// Calculate the target position
 			Vector3 newPos;
-			if (horisonatlFixation && !fallingMode) {
+			if (horizontalFixation && !fallingMode) {
 				// With horizontal fixation the target's own y is cancelled, so the camera height
 				// stays at height + floorOffset regardless of the target's vertical motion.
 				newPos = target.TransformPoint(width,-target.position.y+height+floorOffset,transform.position.z);	
@@ -136,7 +137,7 @@ public class CameraFollow : MonoBehaviour {
 			lastWidth = width;
 		}
 		target = newTarget;
-		horisonatlFixation = false;
+		horizontalFixation = false;
 		// Clearing width centres the camera on the new target; the old width is kept for
 		// ReturnToPlayer.
 		width = 0;
@@ -171,7 +172,7 @@ public class CameraFollow : MonoBehaviour {
 		target = lastTarget;
 		// The "Robot" tag keeps horizontal fixation off after the return.
 		if (lastTarget.tag!="Robot") {
-			horisonatlFixation = true;
+			horizontalFixation = true;
 		}
 		width = lastWidth;
 		// resetting camera height if it needs to be

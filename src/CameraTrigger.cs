@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 public class CameraTrigger : MonoBehaviour {
 	
@@ -11,7 +12,7 @@ public class CameraTrigger : MonoBehaviour {
 	
 	public float zoomSpeed;
 	
-	public int newHorisontalFixation;
+	[FormerlySerializedAs("newHorisontalFixation")] public int newHorizontalFixation;
 	public int fallingMode;
 	
 	public bool destroy = true;
@@ -52,8 +53,8 @@ public class CameraTrigger : MonoBehaviour {
 		if(fallingMode != 0){
 			playerCamera.fallingMode = fallingMode == 1;	
 		}
-		if(newHorisontalFixation != 0){
-			playerCamera.horisonatlFixation = newHorisontalFixation == 1;	
+		if(newHorizontalFixation != 0){
+			playerCamera.horizontalFixation = newHorizontalFixation == 1;	
 		}
 		
 		if(destroy){

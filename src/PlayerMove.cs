@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 public class PlayerMove : MonoBehaviour {
 
@@ -22,7 +23,7 @@ public class PlayerMove : MonoBehaviour {
 	public double robotPossibleTime = 10;
 	public double maxRobotComebackingTime = 3;
 
-	public bool currentHorisontalFixation = true;
+	[FormerlySerializedAs("currentHorisontalFixation")] public bool currentHorizontalFixation = true;
 	public float accountedVerticalDelimeter = 0.5f;
 	public float ladderClimbLength = 0.48f;
 	public float climbSpeed = 0.2f;
@@ -143,7 +144,7 @@ public class PlayerMove : MonoBehaviour {
 		CheckAndTurn((sbyte)transform.localScale.x);
 
 		playerCamera = Camera.main.GetComponent<CameraFollow>();
-		playerCamera.horisonatlFixation = currentHorisontalFixation;
+		playerCamera.horizontalFixation = currentHorizontalFixation;
 
 		robotLight = transform.FindChild("Robot/Spotlight").gameObject;
 
@@ -330,7 +331,7 @@ public class PlayerMove : MonoBehaviour {
 							lastLaderPosition = transform.position.y;
 							climbing = false;
 
-							playerCamera.horisonatlFixation = false;
+							playerCamera.horizontalFixation = false;
 							startedClimbing = true;
 						}
 					}
@@ -341,7 +342,7 @@ public class PlayerMove : MonoBehaviour {
 						rigidbody2D.isKinematic = false;
 						currentFloorOffset = transform.position.y;
 						playerCamera.floorOffset = currentFloorOffset;
-						playerCamera.horisonatlFixation = true;
+						playerCamera.horizontalFixation = true;
 						anim.SetBool("ClimbHeadDown", false);
 						anim.SetBool("ClimbHeadUp", false);
 						transform.parent = null;
@@ -544,7 +545,7 @@ public class PlayerMove : MonoBehaviour {
 					playerCamera.target = Robot.transform;
 					playerCamera.width += robotCameraWidthOffset;
 					playerCamera.height += robotCameraHeightOffset;
-					playerCamera.horisonatlFixation = false;
+					playerCamera.horizontalFixation = false;
 				}
 				// lastWidth and lastTarget are set even when the camera target was not the player,
 				// so the camera can restore the drone view later.
@@ -770,7 +771,7 @@ public class PlayerMove : MonoBehaviour {
 				playerCamera.width -= robotCameraWidthOffset;
 				playerCamera.height -= robotCameraHeightOffset;
 				if(!onLadder){
-					playerCamera.horisonatlFixation = currentHorisontalFixation;	
+					playerCamera.horizontalFixation = currentHorizontalFixation;	
 				}
 			}else{
 				playerCamera.ResetHeightAfterComebacking(-robotCameraHeightOffset);
@@ -1138,10 +1139,10 @@ public class PlayerMove : MonoBehaviour {
 					Die(4000 * currentTurn, -7000);
 				}
 				if(c.gameObject.tag == "Elevator"){
-					playerCamera.horisonatlFixation = false;
+					playerCamera.horizontalFixation = false;
 					transform.parent = c.transform;
 				}else if(transform.parent && transform.parent.tag == "Elevator"){
-					playerCamera.horisonatlFixation = true;
+					playerCamera.horizontalFixation = true;
 					currentFloorOffset = transform.position.y;
 					playerCamera.floorOffset = currentFloorOffset;
 					transform.parent = null;

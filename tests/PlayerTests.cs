@@ -555,7 +555,7 @@ public class PlayerTests : LevelHost
 		lift.tag = "Elevator";
 		Ground(lift);
 		Assert.Equal(lift.transform, player.transform.parent);
-		Assert.False(follow.horisonatlFixation);
+		Assert.False(follow.horizontalFixation);
 		player.transform.position = new Vector3(0, 3, 0);
 		Ground();
 		Assert.Null(player.transform.parent);
@@ -597,7 +597,7 @@ public class PlayerTests : LevelHost
 		EngineLoop.Run(1);
 		Assert.Equal(player.transform, follow.target);
 		Assert.Equal(3, follow.width);
-		Assert.True(follow.horisonatlFixation);
+		Assert.True(follow.horizontalFixation);
 
 		follow.damping = 0;
 		Vector3 still = cam.transform.position;
@@ -615,7 +615,7 @@ public class PlayerTests : LevelHost
 		trigger.newMaxX = 50;
 		trigger.newSize = 7;
 		trigger.fallingMode = 1;
-		trigger.newHorisontalFixation = 2;
+		trigger.newHorizontalFixation = 2;
 		trigger.newWidth = 1;
 		Walk(1);
 		Trigger(trigger, player);
@@ -623,7 +623,7 @@ public class PlayerTests : LevelHost
 		Assert.Equal(-1000, follow.minX);
 		Assert.Equal(7, follow.wantedSize);
 		Assert.True(follow.fallingMode);
-		Assert.False(follow.horisonatlFixation);
+		Assert.False(follow.horizontalFixation);
 		Assert.Equal(1, follow.lastWidth);
 		EngineLoop.Step();
 		Assert.False(trigger);

@@ -150,4 +150,14 @@ namespace UnityEngine
 	{
 		public RequireComponent(Type type) { }
 	}
+
+	namespace Serialization
+	{
+		// A renamed field's value is read from scenes saved under its old name; no scene is loaded here.
+		[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+		public class FormerlySerializedAsAttribute : Attribute
+		{
+			public FormerlySerializedAsAttribute(string oldName) { }
+		}
+	}
 }
