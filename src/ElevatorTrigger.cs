@@ -1,7 +1,8 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 public class ElevatorTrigger : MonoBehaviour {
-    public int thisFLoor = 1;
+    [FormerlySerializedAs("thisFLoor")] public int thisFloor = 1;
 
     Elevator script;
 
@@ -14,6 +15,6 @@ public class ElevatorTrigger : MonoBehaviour {
     /// Any 2D collider entering starts the move.
     /// </summary>
     void OnTriggerEnter2D(Collider2D c) {
-        script.GoToFloor(thisFLoor);
+        script.GoToFloor(thisFloor);
     }
 }

@@ -1,20 +1,21 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 public class FloorButton : MonoBehaviour
 {
 	public GameObject buttonActive;
 	public GameObject buttonNotActive;
 	
-	public bool canBePresed = true;
+	[FormerlySerializedAs("canBePresed")] public bool canBePressed = true;
 	
 	
 	/// <summary>
-	/// Shows the pressed state while something is on the button; canBePresed is only ever set to
+	/// Shows the pressed state while something is on the button; canBePressed is only ever set to
 	/// true here.
 	/// </summary>
 	void OnTriggerEnter2D()
 	{
-		if (canBePresed)
+		if (canBePressed)
 		{
 			buttonActive.SetActive(false);
 			buttonNotActive.SetActive(true);
@@ -28,7 +29,7 @@ public class FloorButton : MonoBehaviour
 	/// </summary>
 	void OnTriggerExit2D()
 	{
-		canBePresed = true;
+		canBePressed = true;
 		
 		buttonActive.SetActive(true);
 		buttonNotActive.SetActive(false);

@@ -4,7 +4,7 @@ public class Level1PipeButton : MonoBehaviour
 {
 	public GameObject acid;
 	[HideInInspector]
-	public bool canBePresed=true;
+	public bool canBePressed=true;
 	
 	private ParticleSystem ps;
 	
@@ -19,10 +19,10 @@ public class Level1PipeButton : MonoBehaviour
 	/// </summary>
 	public void OnTriggerEnter2D()
 	{
-		if(canBePresed)
+		if(canBePressed)
 			if(acid.activeSelf)
 		{
-				canBePresed=false;
+				canBePressed=false;
 			
 			ps.enableEmission=!ps.enableEmission;
 			// The collider follows 0.6 s after emission, so the stream looks on before it can
@@ -47,6 +47,6 @@ public class Level1PipeButton : MonoBehaviour
 	
 	private void CanBePressedAgain()
 	{
-		canBePresed=true;
+		canBePressed=true;
 	}
 }

@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 public class Level2Decompression : MonoBehaviour {
-	public float xStrenght;
+	[FormerlySerializedAs("xStrenght")] public float xStrength;
 	
-	public float ventStrenght=10.0f;
+	[FormerlySerializedAs("ventStrenght")] public float ventStrength=10.0f;
 	
 	/// <summary>
 	/// Runs every physics step while inside; robots are never affected, and a collider without a
@@ -36,19 +37,19 @@ public class Level2Decompression : MonoBehaviour {
 		// else covers every layer except 11; layer 11 gets 15 times.
 		if(layer==18||layer==20)
 		{
-			body.AddForce(Vector2.up*ventStrenght*3.7f);
-			body.AddForce(Vector2.right*xStrenght*3.7f);
+			body.AddForce(Vector2.up*ventStrength*3.7f);
+			body.AddForce(Vector2.right*xStrength*3.7f);
 		}
 			
 		if(layer==11)
 		{
-			body.AddForce(Vector2.up*ventStrenght*15.0f);
-			body.AddForce(Vector2.right*xStrenght*15.0f);
+			body.AddForce(Vector2.up*ventStrength*15.0f);
+			body.AddForce(Vector2.right*xStrength*15.0f);
 		}
 		else
 		{
-			body.AddForce(Vector2.up*ventStrenght);
-			body.AddForce(Vector2.right*xStrenght);
+			body.AddForce(Vector2.up*ventStrength);
+			body.AddForce(Vector2.right*xStrength);
 		}
 	}
 }

@@ -10,11 +10,11 @@ public class Level2DecompressionButton : MonoBehaviour
 	public AudioSource decompressionSound;
 	
 	[HideInInspector]
-	public bool canBePresed=true;
+	public bool canBePressed=true;
 	
 	void CanBePressedAgain()
 	{
-		canBePresed=true;
+		canBePressed=true;
 	}
 	
 	/// <summary>
@@ -23,9 +23,9 @@ public class Level2DecompressionButton : MonoBehaviour
 	/// </summary>
 	public void OnTriggerEnter2D()
 	{
-		if(canBePresed)
+		if(canBePressed)
 		{
-			canBePresed=false;
+			canBePressed=false;
 			Invoke("Open",1.2f);
 			
 			Camera.main.GetComponent<CameraFollow>().ChangeTargetAndReturn(lukeForCamera.transform,2.0f);

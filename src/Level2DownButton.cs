@@ -10,7 +10,7 @@ public class Level2DownButton: MonoBehaviour
     Transform player;
     PlayerMove playerMove;
 	[HideInInspector]
-	public bool canBePresed = true;
+	public bool canBePressed = true;
 	bool firstTime = true;
     // Use this for initialization
     void Start () {
@@ -19,8 +19,8 @@ public class Level2DownButton: MonoBehaviour
 
     public void OnTriggerEnter2D()
     {
-	    if(canBePresed) {
-		    canBePresed = false;
+	    if(canBePressed) {
+		    canBePressed = false;
 			// Re-armed after PressButton.coolDown seconds. Any collider entering counts as a
 			// press.
 			Invoke("CanBePressedAgain",gameObject.GetComponent<PressButton>().coolDown);
@@ -56,7 +56,7 @@ public class Level2DownButton: MonoBehaviour
     
     private void CanBePressedAgain()
     {
-	    canBePresed = true;
+	    canBePressed = true;
     }
     
     private void ReturnCamera()

@@ -5,12 +5,12 @@ public class Level3BoxesLiftButton: MonoBehaviour
     
     public Elevator elevator;
 	[HideInInspector]
-	public bool canBePresed = true;
+	public bool canBePressed = true;
   
     public void OnTriggerEnter2D()
     {
-        if(canBePresed) {
-	        canBePresed = false;
+        if(canBePressed) {
+	        canBePressed = false;
 			Invoke("CanBePressedAgain",gameObject.GetComponent<PressButton>().coolDown);
 	        // Any floor other than 2 sends the lift to floor 2. Floor 2 sends it to floor 1.
 	        if(elevator.curFloor == 2)
@@ -22,7 +22,7 @@ public class Level3BoxesLiftButton: MonoBehaviour
     
     void CanBePressedAgain()
     {
-	    canBePresed = true;
+	    canBePressed = true;
     }
 	
 }

@@ -10,17 +10,17 @@ public class Level3EnemiesLiftButton : MonoBehaviour {
 	public GameObject enemy1;
 	public GameObject enemy2;
 	[HideInInspector]
-	public bool canBePresed = true;
+	public bool canBePressed = true;
 	public PlayerMove pm;
 	
 	
 	public void OnTriggerEnter2D() 
 	{
-		if (canBePresed == true) {
+		if (canBePressed == true) {
 			// Input is blocked 0.05 s longer than the 3.1 s camera fly-over.
 			Camera.main.GetComponent<CameraFollow>().ChangeTargetAndReturn(elevator.transform.FindChild("ElevatorFloor"), 3.1f); 
 			pm.BlockInput(3.15f);
-			canBePresed = false;
+			canBePressed = false;
 			// Enemy delays count back from the cooldown. With a cooldown of 10, enemy 1 patrols at
 			// 3.2 s and enemy 2 at 4.2 s. This expects a cooldown above 6.8.
 			Invoke("UnblockEnemy1",GetComponent<PressButton>().coolDown-6.8f);
@@ -33,7 +33,7 @@ public class Level3EnemiesLiftButton : MonoBehaviour {
 	
 	void CanBePressedAgain(){
 		elevator.GoToFloor(2);
-		canBePresed = true;
+		canBePressed = true;
 	}
 	void UnblockEnemy1(){
 		enemy1.GetComponent<EnemyAI>().standAtPoint = false;

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Level3LukeOpen : MonoBehaviour {
 	
 	[HideInInspector]
-	public bool canBePresed = true;
+	public bool canBePressed = true;
 	Animator lukeAnimator;
 	public GameObject luke;
 	
@@ -13,8 +13,8 @@ public class Level3LukeOpen : MonoBehaviour {
 	
 	public void OnTriggerEnter2D() 
 	{
-		if (canBePresed == true) {
-			canBePresed = false;
+		if (canBePressed == true) {
+			canBePressed = false;
 			Invoke("CanBePressedAgain", GetComponent<PressButton>().coolDown);	
 			// The hatch opens 0.3 s after the press and closes when the cooldown ends, so the
 			// cooldown sets how long it stays open.
@@ -30,7 +30,7 @@ public class Level3LukeOpen : MonoBehaviour {
 	
 	void CanBePressedAgain(){
 		lukeAnimator.SetTrigger("close");
-		canBePresed = true;
+		canBePressed = true;
 		luke.audio.Play();
 	}
 }

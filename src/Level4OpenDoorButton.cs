@@ -3,7 +3,7 @@ using UnityEngine;
 public class Level4OpenDoorButton : MonoBehaviour {
 	
 	[HideInInspector]
-	public bool canBePresed = true;
+	public bool canBePressed = true;
 	public BrokenDoor door;
 	Transform player;
 	PlayerMove playerMove;
@@ -19,9 +19,9 @@ public class Level4OpenDoorButton : MonoBehaviour {
 	
 	public void OnTriggerEnter2D() 
 	{
-		if (canBePresed == true) 
+		if (canBePressed == true) 
 		{
-			canBePresed = false;
+			canBePressed = false;
 			Invoke("CanBePressedAgain", GetComponent<PressButton>().coolDown);		
 			// The first press flies the camera to the door and blocks input. With the defaults,
 			// the door opens at 3.5 s and closes at 8.5 s, and the camera returns at 9 s.
@@ -52,6 +52,6 @@ public class Level4OpenDoorButton : MonoBehaviour {
 	}
 	
 	void CanBePressedAgain(){
-		canBePresed = true;
+		canBePressed = true;
 	}
 }

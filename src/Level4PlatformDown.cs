@@ -10,15 +10,15 @@ public class Level4PlatformDown : MonoBehaviour {
 	public float yPoint = 0.1f;
 	
 	[HideInInspector]
-	public bool canBePresed = true;	
-	bool presedFirstTime = true;
+	public bool canBePressed = true;	
+	bool pressedFirstTime = true;
 	
 	public void OnTriggerEnter2D() {
-		// presedFirstTime makes this a one-time move, so later presses do nothing.
-		if (canBePresed == true && presedFirstTime == true) {	
-			presedFirstTime = false;
+		// pressedFirstTime makes this a one-time move, so later presses do nothing.
+		if (canBePressed == true && pressedFirstTime == true) {	
+			pressedFirstTime = false;
 			moving = true;
-			canBePresed = false;	
+			canBePressed = false;	
 			Invoke("CanBePressedAgain", GetComponent<PressButton>().coolDown);
 		}
 		
@@ -46,6 +46,6 @@ public class Level4PlatformDown : MonoBehaviour {
 	}
 	
 	void CanBePressedAgain(){
-		canBePresed = true;
+		canBePressed = true;
 	}
 }

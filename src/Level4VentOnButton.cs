@@ -3,15 +3,15 @@ using UnityEngine;
 public class Level4VentOnButton : MonoBehaviour {
 	
 	[HideInInspector]
-	public bool canBePresed = true;
+	public bool canBePressed = true;
 	public GameObject ventEffect;
 	public RotatingZ ventRotation;
 	public GameObject deadBody;
 	bool firsTime = true;
 	
 	public void OnTriggerEnter2D() {
-		if (canBePresed == true) {		
-			canBePresed = false;
+		if (canBePressed == true) {		
+			canBePressed = false;
 			// Each press toggles the vent effect, and the rotation follows it.
 			ventEffect.SetActive(!ventEffect.activeSelf);
 			if (ventEffect.activeSelf){
@@ -44,6 +44,6 @@ public class Level4VentOnButton : MonoBehaviour {
 	}
 	
 	void CanBePressedAgain(){
-		canBePresed = true;
+		canBePressed = true;
 	}
 }

@@ -1,9 +1,10 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 public class Level4VentUp : MonoBehaviour {
 	
-	public float xStrenght;
-	public float ventStrenght = 10f;
+	[FormerlySerializedAs("xStrenght")] public float xStrength;
+	[FormerlySerializedAs("ventStrenght")] public float ventStrength = 10f;
 	
 	/// <summary>
 	/// Enter and Stay both push, so force is added every physics step while inside. Colliders
@@ -26,12 +27,12 @@ public class Level4VentUp : MonoBehaviour {
 		
 		// Layers 18 and 20 get 3.7 times the force.
 		if (layerNumber == 18 || layerNumber == 20){
-			body.AddForce( Vector2.up * ventStrenght * 3.7f);
-			body.AddForce( Vector2.right * xStrenght * 3.7f);
+			body.AddForce( Vector2.up * ventStrength * 3.7f);
+			body.AddForce( Vector2.right * xStrength * 3.7f);
 		}
 		else{
-        	body.AddForce( Vector2.up * ventStrenght);
-			body.AddForce( Vector2.right * xStrenght);
+        	body.AddForce( Vector2.up * ventStrength);
+			body.AddForce( Vector2.right * xStrength);
 		}
 	}
 	

@@ -3,7 +3,7 @@ using UnityEngine;
 public class Level5DoorButton : MonoBehaviour {
 	
 	[HideInInspector]
-	public bool canBePresed = true;
+	public bool canBePressed = true;
 	public GameObject door, light1, light2;
 	public bool showDoor = true;
 	CameraFollow cf;
@@ -19,8 +19,8 @@ public class Level5DoorButton : MonoBehaviour {
 	/// at 1.4 s, and the door goes at 2.9 s.
 	/// </summary>
 	public void OnTriggerEnter2D() {
-		if (canBePresed == true) {
-			canBePresed = false;
+		if (canBePressed == true) {
+			canBePressed = false;
 			
 			if (showDoor){
 				Invoke("ShowDoor", 0.5f);	
@@ -42,7 +42,7 @@ public class Level5DoorButton : MonoBehaviour {
 	}
 	
 	void CanBePressedAgain(){
-		canBePresed = true;
+		canBePressed = true;
 	}
 	
 	void ShowDoor(){

@@ -31,8 +31,8 @@ public class Level7MainLuke : MonoBehaviour {
 	/// activated flags.
 	/// </summary>
 	public void CheckButtons(){
-		bool greenButtonPresed = false;
-		bool redButtonPresed = false;
+		bool greenButtonPressed = false;
+		bool redButtonPressed = false;
 		
 		// Pending open and close triggers are cleared first, so only the new request reaches the
 		// animators.
@@ -49,20 +49,20 @@ public class Level7MainLuke : MonoBehaviour {
 		
 		foreach(Level7FloorButton go in greenButtons){
 			if (go.activated){
-				greenButtonPresed = true;
+				greenButtonPressed = true;
 				break;
 			}
 		}
 		
 		foreach(Level7FloorButton go in redButtons){
 			if (go.activated){
-				redButtonPresed = true;
+				redButtonPressed = true;
 				break;
 			}
 		}
 		
 		
-		if (greenButtonPresed){
+		if (greenButtonPressed){
 			// This cancels a close queued by an earlier release.
 			CancelInvoke("CloseGreen");
 			// The first green press flies the camera for 4.5 s and opens the hatch at 2.5 s. On a
@@ -98,7 +98,7 @@ public class Level7MainLuke : MonoBehaviour {
 			}
 		}
 		
-		if (redButtonPresed){
+		if (redButtonPressed){
 			CancelInvoke("CloseRed");
 			if (firstTimeRedButton){
 				pm.BlockInput(5.5f);
@@ -123,7 +123,7 @@ public class Level7MainLuke : MonoBehaviour {
 		animator.ResetTrigger("close");
 		// The camera shows the final hatch only when neither colour's first-time flight is
 		// pending.
-		if (redButtonPresed && greenButtonPresed){	
+		if (redButtonPressed && greenButtonPressed){	
 			CancelInvoke("FinalClose");
 			pm.BlockInput(5.5f);
 			pm.rigidbody2D.velocity = new Vector2 (0, pm.rigidbody2D.velocity.y);

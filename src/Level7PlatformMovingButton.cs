@@ -7,7 +7,7 @@ public class Level7PlatformMovingButton : MonoBehaviour
     public GameObject[] lights;
 
     public int index;
-    [HideInInspector]public bool canBePresed = true;
+    [HideInInspector]public bool canBePressed = true;
 
     /// <summary>
     /// Shared by every button instance, so state survives scene reloads; index must be 0 to 2 or
@@ -24,9 +24,9 @@ public class Level7PlatformMovingButton : MonoBehaviour
 
     public void OnTriggerEnter2D()
     {
-        if (canBePresed)
+        if (canBePressed)
         {
-            canBePresed = false;
+            canBePressed = false;
             // Cooldown comes from the PressButton component on the same object; without one,
             // GetComponent returns null and this throws.
             Invoke("CanBePressedAgain", gameObject.GetComponent<PressButton>().coolDown);
@@ -68,6 +68,6 @@ public class Level7PlatformMovingButton : MonoBehaviour
 
     void CanBePressedAgain()
     {
-        canBePresed = true;
+        canBePressed = true;
     }
 }

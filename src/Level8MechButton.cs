@@ -2,19 +2,19 @@ using UnityEngine;
 
 public class Level8MechButton : MonoBehaviour {
 	public Level8Mech robot; 
-	[HideInInspector] public	bool canBePresed = true;
+	[HideInInspector] public	bool canBePressed = true;
 	
 	public void OnTriggerEnter2D () {
 		// Further entries are ignored for PressButton.coolDown seconds, so one press deals one
 		// hit.
-		if (canBePresed) {
-			canBePresed = false;
+		if (canBePressed) {
+			canBePressed = false;
 			robot.TakeDamage ();
 			Invoke ("CanBePressedAgain", gameObject.GetComponent<PressButton> ().coolDown);
 		}
 	}
 	
 	void CanBePressedAgain () {
-		canBePresed = true;
+		canBePressed = true;
 	}
 }

@@ -24,7 +24,7 @@ public class PlayerMove : MonoBehaviour {
 	public double maxRobotComebackingTime = 3;
 
 	[FormerlySerializedAs("currentHorisontalFixation")] public bool currentHorizontalFixation = true;
-	public float accountedVerticalDelimeter = 0.5f;
+	[FormerlySerializedAs("accountedVerticalDelimeter")] public float accountedVerticalDelimiter = 0.5f;
 	public float ladderClimbLength = 0.48f;
 	public float climbSpeed = 0.2f;
 
@@ -1149,8 +1149,8 @@ public class PlayerMove : MonoBehaviour {
 				}
 				if(currentFloorOffset != transform.position.y){
 					// The camera floor height follows only changes larger than
-					// accountedVerticalDelimeter, and not those caused by standing on boxes.
-					if(Mathf.Abs (currentFloorOffset - transform.position.y) > accountedVerticalDelimeter && contact.collider.gameObject.tag != "Boxes"){
+					// accountedVerticalDelimiter, and not those caused by standing on boxes.
+					if(Mathf.Abs (currentFloorOffset - transform.position.y) > accountedVerticalDelimiter && contact.collider.gameObject.tag != "Boxes"){
 						currentFloorOffset = transform.position.y;
 						playerCamera.floorOffset = currentFloorOffset;
 					}

@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class PressButton : MonoBehaviour {
 
-	[HideInInspector] public bool canBePresed = true;
+	[HideInInspector] public bool canBePressed = true;
 	public GameObject buttonActive;
 	public GameObject buttonNotActive;
 	public float coolDown = 1.0f;
 
 	void OnTriggerEnter2D(){
-		if (canBePresed) {
-			canBePresed = false;
+		if (canBePressed) {
+			canBePressed = false;
 			buttonActive.SetActive (false);
 			buttonNotActive.SetActive (true);
 			this.audio.Play ();
@@ -20,7 +20,7 @@ public class PressButton : MonoBehaviour {
 	}
 
 	void CanBePressedAgain(){
-		canBePresed = true;
+		canBePressed = true;
 		buttonActive.SetActive (true);
 		buttonNotActive.SetActive (false);
 		this.audio.Play ();

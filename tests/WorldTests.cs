@@ -73,7 +73,7 @@ public class WorldTests : LevelHost
 		Start();
 		Elevator elevator = ElevatorRig(0, 10);
 		ElevatorTrigger call = Make<ElevatorTrigger>("Call2", elevator.transform);
-		call.thisFLoor = 2;
+		call.thisFloor = 2;
 		ElevateTrigger toggle = elevator.GetComponentInChildren<ElevateTrigger>();
 		EngineLoop.Step();
 		Trigger(call, player);
@@ -104,15 +104,15 @@ public class WorldTests : LevelHost
 		Trigger(button, player);
 		Assert.False(button.buttonActive.activeSelf);
 		Assert.True(button.buttonNotActive.activeSelf);
-		Assert.False(button.canBePresed);
+		Assert.False(button.canBePressed);
 		EngineLoop.Run(1.02f);
-		Assert.True(button.canBePresed);
+		Assert.True(button.canBePressed);
 		Assert.True(button.buttonActive.activeSelf);
 
 		button.coolDown = 0;
 		Trigger(button, player);
 		EngineLoop.Run(2);
-		Assert.False(button.canBePresed);
+		Assert.False(button.canBePressed);
 	}
 
 	[Fact]
