@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Serialization;
 
 /// <summary>
 /// One patrol stop: the x to walk to, the facing to take there (localScale.x, so 1 or -1), and the
@@ -19,7 +20,7 @@ public class EnemyAI : MonoBehaviour {
 	public bool helm;
 	public int sortingLayer;
 	public LayerMask floorMask;
-	public float startPatroolingOffset;
+	[FormerlySerializedAs("startPatroolingOffset")] public float startPatrollingOffset;
 	public GameObject bulletsPosition;
 	public bool standAtPoint;
 	public bool isAlwaysRun;
@@ -49,7 +50,7 @@ public class EnemyAI : MonoBehaviour {
 	private float aimingAngleForAnimator = 0.5f; //0.5 - straight, 1 - 180, 0 - 0
 	private float currentPointToMove;
 	[HideInInspector]
-	public bool patrooling;
+	public bool patrolling;
 	private bool followingPlayer;
 	private bool tryLoosingPlayer;
 	private bool firstReachPoint;
@@ -88,8 +89,8 @@ public class EnemyAI : MonoBehaviour {
 //		set target
 		player = GameObject.Find ("_Player").transform;
 
-//		start to patroool
-		patrooling = false;
+//		start to patrol
+		patrolling = false;
 		followingPlayer = false;
 
 		tryLoosingPlayer = false;
@@ -106,7 +107,7 @@ public class EnemyAI : MonoBehaviour {
 		// -1.
 		currentTurn = (sbyte)transform.localScale.x;
 
-		Invoke ("StartPatrooling", startPatroolingOffset);
+		Invoke ("StartPatrolling", startPatrollingOffset);
 
 		// Adding sortingLayer to the first delay staggers enemies so they do not all search on the
 		// same frame.
@@ -149,18 +150,18 @@ public class EnemyAI : MonoBehaviour {
 
 	}
 
-	public void StartPatrooling(){
+	public void StartPatrolling(){
 		//set point
 		NewPointToMove(pathPoints[currentPoint].pathPointX);
 
-		patrooling = true;
+		patrolling = true;
 	}
 	
 	void FixedUpdate () {
 
 		hm = 0;
 		
-		if(patrooling){
+		if(patrolling){
 
 			//check if enemy reach point
 			if(!firstReachPoint && MoveToPoint()){
@@ -362,12 +363,12 @@ public class EnemyAI : MonoBehaviour {
 
 	private void GoToNextPoint(){
 		NewPointToMove(pathPoints[currentPoint].pathPointX);
-		patrooling = true;
+		patrolling = true;
 	}
 
 	private void CheckBox(Collider2D box){
 		NewPointToMove(box.transform.position.x);
-		patrooling = false;
+		patrolling = false;
 		followingPlayer = true;
 		running = true;
 		tryLoosingPlayer = true;
@@ -376,7 +377,7 @@ public class EnemyAI : MonoBehaviour {
 		onlyStrikes = true;
 
 		CancelInvoke ("GoToNextPoint");
-		CancelInvoke ("ComebackPatrooling");
+		CancelInvoke ("ComebackPatrolling");
 		CancelInvoke ("LastCheck");
 		// Strike-only mode against a hidden player lasts 5 seconds.
 		Invoke ("NotOnlyStrikes", 5f);
@@ -390,9 +391,9 @@ public class EnemyAI : MonoBehaviour {
 			
 			running = true;
 			CancelInvoke ("GoToNextPoint");
-			CancelInvoke ("ComebackPatrooling");
+			CancelInvoke ("ComebackPatrolling");
 			CancelInvoke ("LastCheck");
-			if(patrooling){
+			if(patrolling){
 
 				// Stop only on the first notice from patrol, where the huh sound also plays.
 				Stop();
@@ -406,7 +407,7 @@ public class EnemyAI : MonoBehaviour {
 			if(searchingPlayer.seeingPlayer){
 				anim.SetBool ("Aiming", true);
 				
-				if(patrooling){
+				if(patrolling){
 					lastSeenPlayerPosition = player.position;
 					//calculate angle, to make animation right
 					//set to -22.5 - 22.5, make those coordinates 0 - 45
@@ -433,7 +434,7 @@ public class EnemyAI : MonoBehaviour {
 				//flip for player
 				if(transform.position.x > player.position.x && transform.localScale.x == 1 || transform.position.x < player.position.x && transform.localScale.x == -1){
 					Flip ();
-					if(!patrooling){
+					if(!patrolling){
 						CancelInvoke("Shoot");
 						Invoke("Shoot", shootDelay);
 					}
@@ -491,7 +492,7 @@ public class EnemyAI : MonoBehaviour {
 			}
 
 
-			patrooling = false;
+			patrolling = false;
 			followingPlayer = true;
 			tryLoosingPlayer = true;
 
@@ -499,9 +500,9 @@ public class EnemyAI : MonoBehaviour {
 		}else{
 
 			//has box info, - follow to box self
-			if(!patrooling && searchingPlayer.seeingBox){
+			if(!patrolling && searchingPlayer.seeingBox){
 				CheckBox(searchingPlayer.seeingBox);
-			}else if(!patrooling && hidence && hidence != oldHidence && hidence.GetComponent<Hidence>().currentUsing){ //if player left hidence
+			}else if(!patrolling && hidence && hidence != oldHidence && hidence.GetComponent<Hidence>().currentUsing){ //if player left hidence
 
 				//stop for a while
 				Stop();
@@ -521,10 +522,10 @@ public class EnemyAI : MonoBehaviour {
 			
 
 
-				Invoke ("ComebackPatrooling", lostCoolDown);
+				Invoke ("ComebackPatrolling", lostCoolDown);
 
-			}else if(!patrooling && !IsInvoking("ComebackPatrooling")){
-				Invoke ("ComebackPatrooling", lostCoolDown);
+			}else if(!patrolling && !IsInvoking("ComebackPatrolling")){
+				Invoke ("ComebackPatrolling", lostCoolDown);
 			}
 		}
 		
@@ -706,7 +707,7 @@ public class EnemyAI : MonoBehaviour {
 
 		aimingAngleForAnimator = 0.5f;
 		anim.SetBool ("Aiming", true);
-		// Vector2.zero stands for no sighting, since ComebackPatrooling resets it to zero.
+		// Vector2.zero stands for no sighting, since ComebackPatrolling resets it to zero.
 		if(lastSeenPlayerPosition != Vector2.zero){
 			NewPointToMove(lastPosition);
 		}
@@ -718,8 +719,8 @@ public class EnemyAI : MonoBehaviour {
 		firstReachPoint = false;
 	}
 
-	private void ComebackPatrooling(){
-		patrooling = true;
+	private void ComebackPatrolling(){
+		patrolling = true;
 		followingPlayer = false;
 		running = isAlwaysRun;
 		NewPointToMove(pathPoints[currentPoint].pathPointX);
@@ -776,7 +777,7 @@ public class EnemyAI : MonoBehaviour {
 									Stop();
 
 									edge = transform.position.x;
-									Invoke("ComebackPatrooling", lostCoolDown);
+									Invoke("ComebackPatrolling", lostCoolDown);
 
 								}
 			}else{
@@ -866,7 +867,7 @@ public class EnemyAI : MonoBehaviour {
 			CancelInvoke("GoToNextPoint");
 			CancelInvoke("CheckFloor");
 			CancelInvoke("LastCheck");
-			CancelInvoke("ComebackPatrooling");
+			CancelInvoke("ComebackPatrolling");
 			
 			// The rag doll is made to face right, and its joints are flipped to match.
 			if(currentTurn < 0){

@@ -37,11 +37,11 @@ public class Level3EnemiesLiftButton : MonoBehaviour {
 	}
 	void UnblockEnemy1(){
 		enemy1.GetComponent<EnemyAI>().standAtPoint = false;
-		enemy1.GetComponent<EnemyAI>().StartPatrooling();
+		enemy1.GetComponent<EnemyAI>().StartPatrolling();
 	}
 	
 	void UnblockEnemy2(){
 		enemy2.GetComponent<EnemyAI>().standAtPoint = false;
-		enemy2.GetComponent<EnemyAI>().StartPatrooling();
+		enemy2.GetComponent<EnemyAI>().StartPatrolling();
 	}
 }

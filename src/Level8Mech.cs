@@ -273,7 +273,7 @@ public class Level8Mech : MonoBehaviour {
 		// The prefab must have at least one path point.
 		ai.pathPoints [0].pathPointX = transform.position.x + 50; 
 		ai.isAlwaysRun = true;
-		ai.startPatroolingOffset = 1.1f;
+		ai.startPatrollingOffset = 1.1f;
 		enemyReal.transform.localScale =  new Vector3 (-1,1,1);
 		SearchingPlayer sp = enemyReal.transform.FindChild ("FieldOfReaction").GetComponent<SearchingPlayer> ();
 		sp.rangeOfView = 0.1f; 

@@ -63,7 +63,7 @@ public class SearchingPlayer : MonoBehaviour
 			playerInRange = true;
 			// Only a patrolling enemy reacts here; the clip list and layers 2 and 3 stand for
 			// noisy actions, so standing still or crouch-walking stays silent.
-			if (enemyAi.patrooling && !playerMove.dead && playerAnim.GetCurrentAnimationClipState(0).Length > 0)
+			if (enemyAi.patrolling && !playerMove.dead && playerAnim.GetCurrentAnimationClipState(0).Length > 0)
 			{
 				string clipName = playerAnim.GetCurrentAnimationClipState(0)[0].clip.name;
 				bool noisyLayers = playerAnim.GetCurrentAnimationClipState(2).Length != 0 || playerAnim.GetCurrentAnimationClipState(3).Length != 0;

@@ -23,7 +23,7 @@ public class SilentKill : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D (Collider2D c){
-		if(c.GetType ().Name == "CircleCollider2D" && enemyAi.patrooling && playerMove.crouching)
+		if(c.GetType ().Name == "CircleCollider2D" && enemyAi.patrolling && playerMove.crouching)
 			if (player.position.x > enemy.position.x && player.localScale.x < 0.0f || player.position.x < enemy.position.x && player.localScale.x > 0.0f){
 				enter = true;
 				gm.StartPulseStrikeButton();
@@ -41,7 +41,7 @@ public class SilentKill : MonoBehaviour {
 				playerMove.silentKill = false;
 				enemyAi.Stop ();
 				enemyAi.Flip ();
-				enemyAi.patrooling = false;
+				enemyAi.patrolling = false;
 				gm.StopPulseStrikeButton();
 				enter = false;
 		}

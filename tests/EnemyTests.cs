@@ -46,7 +46,7 @@ public class EnemyTests : LevelHost
 		Start(0, 3, -3);
 		enemy.pathPoints[1].turnAtPoint = -1;
 		Patrol(1.3f);
-		Assert.True(enemy.patrooling);
+		Assert.True(enemy.patrolling);
 		Assert.Equal(2, enemy.rigidbody2D.velocity.x);
 		Assert.Equal(1, enemy.GetComponent<Animator>().GetFloat("HM"));
 		Patrol(0.4f);
@@ -93,7 +93,7 @@ public class EnemyTests : LevelHost
 		PlayerAt(4);
 		Patrol(0.6f);
 		Assert.True(eyes.seeingPlayer);
-		Assert.False(enemy.patrooling);
+		Assert.False(enemy.patrolling);
 		Assert.True(enemy.GetComponent<Animator>().GetBool("Aiming"));
 		Assert.True(enemy.transform.Find("Model/Sounds/Huh").audio.isPlaying);
 		float x = enemy.transform.position.x;
@@ -155,7 +155,7 @@ public class EnemyTests : LevelHost
 		Trigger(eyes, player, "OnTriggerStay2D");
 		Assert.True(eyes.hearingPlayer);
 		Assert.Equal(-1, enemy.transform.localScale.x);
-		Assert.False(enemy.patrooling);
+		Assert.False(enemy.patrolling);
 	}
 
 	[Fact]
@@ -220,7 +220,7 @@ public class EnemyTests : LevelHost
 		Patrol(0.1f);
 		PlayerAt(4);
 		Patrol(0.6f);
-		Assert.False(enemy.patrooling);
+		Assert.False(enemy.patrolling);
 		Hidence locker = Locker(6);
 		EngineLoop.Step();
 		Trigger(locker, enemy);
@@ -231,7 +231,7 @@ public class EnemyTests : LevelHost
 		Patrol(1.2f);
 		Assert.Single(Object.FindObjectsOfType<Bullet>());
 		Patrol(6);
-		Assert.True(enemy.patrooling);
+		Assert.True(enemy.patrolling);
 		Assert.False(enemy.GetComponent<Animator>().GetBool("Aiming"));
 	}
 

@@ -455,7 +455,7 @@ public class PlayerTests : LevelHost
 		EnemyAI enemy = Enemy(2, 10);
 		enemy.helm = false;
 		Walk(2);
-		Assert.True(enemy.patrooling);
+		Assert.True(enemy.patrolling);
 		SilentKill sk = enemy.GetComponentInChildren<SilentKill>();
 		Trigger(sk, Feet);
 		Assert.False(player.silentKill);
@@ -492,7 +492,7 @@ public class PlayerTests : LevelHost
 		enemy.transform.position = new Vector3(0.1f, 0, 0);
 		Trigger(sk, Feet, "OnTriggerStay2D");
 		Assert.False(player.silentKill);
-		Assert.False(enemy.patrooling);
+		Assert.False(enemy.patrolling);
 		Assert.Equal(-1, enemy.transform.localScale.x);
 		Assert.False(gui.strikeButtonIsPulsing);
 	}
