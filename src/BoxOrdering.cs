@@ -12,7 +12,7 @@ public class BoxOrdering : MonoBehaviour {
 	
 	private float lastVelocity;
 	
-	private bool notFirtsCollision;
+	private bool notFirstCollision;
 	
 	// Use this for initialization
 	void Start () {
@@ -44,7 +44,7 @@ public class BoxOrdering : MonoBehaviour {
 	}
 	
 	void OnCollisionEnter2D(Collision2D c){
-		if(!rigidbody2D.isKinematic && notFirtsCollision){
+		if(!rigidbody2D.isKinematic && notFirstCollision){
 			foreach (ContactPoint2D point in c.contacts) {
             	if (Vector2.Angle(Vector2.up, point.normal) <= 45){
 					if(!audio.isPlaying && lastVelocity < -5){
@@ -56,6 +56,6 @@ public class BoxOrdering : MonoBehaviour {
 	}
 	
 	void SetAudio(){
-		notFirtsCollision = true;
+		notFirstCollision = true;
 	}
 }

@@ -52,7 +52,7 @@ public class EnemyAI : MonoBehaviour {
 	[HideInInspector]
 	public bool patrolling;
 	private bool followingPlayer;
-	private bool tryLoosingPlayer;
+	private bool tryLosingPlayer;
 	private bool firstReachPoint;
 	private bool dontMove;
 	private float hm;
@@ -93,7 +93,7 @@ public class EnemyAI : MonoBehaviour {
 		patrolling = false;
 		followingPlayer = false;
 
-		tryLoosingPlayer = false;
+		tryLosingPlayer = false;
 
 		running = isAlwaysRun;
 		
@@ -371,7 +371,7 @@ public class EnemyAI : MonoBehaviour {
 		patrolling = false;
 		followingPlayer = true;
 		running = true;
-		tryLoosingPlayer = true;
+		tryLosingPlayer = true;
 
 		//length of strikes session
 		onlyStrikes = true;
@@ -494,7 +494,7 @@ public class EnemyAI : MonoBehaviour {
 
 			patrolling = false;
 			followingPlayer = true;
-			tryLoosingPlayer = true;
+			tryLosingPlayer = true;
 
 
 		}else{
@@ -512,12 +512,12 @@ public class EnemyAI : MonoBehaviour {
 				anim.SetBool ("Aiming", true);
 				//shoot to hidence
 				Invoke ("ShootHidence", 0.35f);
-			}else if(tryLoosingPlayer){
+			}else if(tryLosingPlayer){
 
 				// Two seconds after losing sight, walk toward the last seen spot; patrol resumes
 				// after lostCoolDown.
 				Invoke ("LastCheck", 2f);
-				tryLoosingPlayer = false;
+				tryLosingPlayer = false;
 
 			
 
@@ -833,9 +833,9 @@ public class EnemyAI : MonoBehaviour {
 		// The dead flag makes later hits and crushes do nothing.
 		if(!dead){
 			dead = true;
-			GameObject feildOfReaction = transform.FindChild("FieldOfReaction").gameObject;
-			feildOfReaction.GetComponent<SearchingPlayer>().enabled = false;
-			feildOfReaction.SetActive(false);
+			GameObject fieldOfReaction = transform.FindChild("FieldOfReaction").gameObject;
+			fieldOfReaction.GetComponent<SearchingPlayer>().enabled = false;
+			fieldOfReaction.SetActive(false);
 			GameObject silentKill = transform.FindChild("SilentKill").gameObject;
 			silentKill.GetComponent<SilentKill>().enabled = false;
 			silentKill.SetActive(false);

@@ -12,11 +12,11 @@ public class InGameMenuButton : MonoBehaviour
     /// </summary>
     int cooldownTimer = 12;
     [HideInInspector]
-    public static bool enebledMenu = true;
+    public static bool enabledMenu = true;
 	// Use this for initialization
 	void Start ()
     {
-        enebledMenu = true;
+        enabledMenu = true;
         if (Application.systemLanguage == SystemLanguage.Russian ||
             Application.systemLanguage == SystemLanguage.Ukrainian ||
             Application.systemLanguage == SystemLanguage.Belarusian)
@@ -30,7 +30,7 @@ public class InGameMenuButton : MonoBehaviour
     {
         if (!cooldown)
         {
-            if (enebledMenu)
+            if (enabledMenu)
             {
                 // The key checks are ORed outside the touch test. Holding Menu or Escape opens the
                 // menu even with no touch, and GetKey stays true for as long as the key is held.

@@ -25,7 +25,7 @@ public class Level1CrouchTrigger : MonoBehaviour {
 			s.englishString = enString1;
 			s.russianString = ruString1;
 			activity = true;
-			InGameMenuButton.enebledMenu = false;
+			InGameMenuButton.enabledMenu = false;
 		}
 
 	}
@@ -50,7 +50,7 @@ public class Level1CrouchTrigger : MonoBehaviour {
 					pm.blockInput = false;
 					gm.showCrouchButton();
 					gm.PulseCrouchButtonSomeTime(3f);
-					InGameMenuButton.enebledMenu = true;
+					InGameMenuButton.enabledMenu = true;
 					Destroy(gameObject);
 				}
 			}

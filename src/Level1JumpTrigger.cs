@@ -24,7 +24,7 @@ public class Level1JumpTrigger : MonoBehaviour {
 			// flag keeps this to one flip.
 			s.offsetX = -s.offsetX;
 			activity = true;
-			InGameMenuButton.enebledMenu = false;
+			InGameMenuButton.enabledMenu = false;
 		}
 
 	}
@@ -47,7 +47,7 @@ public class Level1JumpTrigger : MonoBehaviour {
 					pm.blockInput = false;
 					gm.showJumpButton();
 					gm.PulseJumpButtonSomeTime(3f);
-					InGameMenuButton.enebledMenu = true;
+					InGameMenuButton.enabledMenu = true;
 					Destroy(gameObject);
 				}
 			}

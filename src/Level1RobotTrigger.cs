@@ -37,7 +37,7 @@ public class Level1RobotTrigger : MonoBehaviour {
 			if(s.offsetX > 0)
 				s.offsetX = -s.offsetX;
 			activity = true;
-			InGameMenuButton.enebledMenu = false;
+			InGameMenuButton.enabledMenu = false;
 	}
 	
 	void Update(){
@@ -52,7 +52,7 @@ public class Level1RobotTrigger : MonoBehaviour {
 					pm.blockInput = false;
 					gm.showRobotButton();
 					gm.PulseRobotButtonSomeTime(3f);
-					InGameMenuButton.enebledMenu = true;
+					InGameMenuButton.enabledMenu = true;
 					Destroy(gameObject);
 				}
 			}

@@ -29,7 +29,7 @@ public class Level2DecompressionButton : MonoBehaviour
 			Invoke("Open",1.2f);
 			
 			Camera.main.GetComponent<CameraFollow>().ChangeTargetAndReturn(lukeForCamera.transform,2.0f);
-			Invoke("SendCameratoEnemy",2.02f);
+			Invoke("SendCameraToEnemy",2.02f);
 			
 			Invoke("Decompress",2.8f);
 			Invoke("EndDecompress",6.7f);
@@ -40,7 +40,7 @@ public class Level2DecompressionButton : MonoBehaviour
 		}
 	}
 	
-	void SendCameratoEnemy()
+	void SendCameraToEnemy()
 	{
 		Camera.main.GetComponent<CameraFollow>().ChangeTargetAndReturn(EnemyBody,4.8f);
 	}

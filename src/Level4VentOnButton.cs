@@ -7,7 +7,7 @@ public class Level4VentOnButton : MonoBehaviour {
 	public GameObject ventEffect;
 	public RotatingZ ventRotation;
 	public GameObject deadBody;
-	bool firsTime = true;
+	bool firstTime = true;
 	
 	public void OnTriggerEnter2D() {
 		if (canBePressed == true) {		
@@ -24,8 +24,8 @@ public class Level4VentOnButton : MonoBehaviour {
 		
 			// Only on the first press, the body and its parts move to layers 20 and 18.
 			// Level4VentUp pushes those layers 3.7 times harder.
-			if (firsTime){
-				firsTime = false;
+			if (firstTime){
+				firstTime = false;
 				deadBody.layer = 12;
 				// These child names must match the body's hierarchy, or FindChild returns null.
 				deadBody.transform.FindChild("Body").gameObject.layer = 20;

@@ -18,7 +18,7 @@ public class Level9GoBack : MonoBehaviour {
 			cs.englishString = enString1;
 			cs.russianString = ruString1;
 			activity = true;
-			InGameMenuButton.enebledMenu = false;
+			InGameMenuButton.enabledMenu = false;
 		}
 	}
 
@@ -56,7 +56,7 @@ public class Level9GoBack : MonoBehaviour {
 		activity = false;
 		tapWait = false;
 		pm.blockInput = false;
-		InGameMenuButton.enebledMenu = true;
+		InGameMenuButton.enabledMenu = true;
 		playerMoving = false;
 	}
 }

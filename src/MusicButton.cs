@@ -6,7 +6,7 @@ public class MusicButton : MonoBehaviour {
 	bool cooldown;
 	bool musicDown;
 	public float fadingSpeed;
-	float initilVolume;
+	float initialVolume;
 	AudioSource auds;
 
 	// Use this for initialization
@@ -21,7 +21,7 @@ public class MusicButton : MonoBehaviour {
 		//adjust size of text to screen
 		guiText.fontSize = (int)(Screen.height * 0.09375f) - 4;
 		auds = GameObject.FindGameObjectWithTag("MainCamera").audio;
-		initilVolume = auds.volume;
+		initialVolume = auds.volume;
 	}
 
 	void Cooldown() {
@@ -45,7 +45,7 @@ public class MusicButton : MonoBehaviour {
 					} else {
 						// A fade still running is ended at the full volume.
 						musicDown = false;
-						auds.volume = initilVolume;
+						auds.volume = initialVolume;
 						auds.Play();
 						music = true;
 						guiText.text = "▶ ♬";
@@ -59,7 +59,7 @@ public class MusicButton : MonoBehaviour {
 		{
 			auds.volume = Mathf.MoveTowards(auds.volume, 0, Time.deltaTime * fadingSpeed);
 			if (auds.volume < 0.005f){
-				auds.volume = initilVolume;
+				auds.volume = initialVolume;
 				auds.Stop();
 				musicDown = false;
 			}

@@ -105,7 +105,7 @@ public class PlayerMove : MonoBehaviour {
 	public bool silentKill;
 
 	private float yPosBeforeHidence;
-	private float lastLaderPosition;
+	private float lastLadderPosition;
 	private bool climbing;
 	private Joystick joystick;
 	private MobileButton RobotLookButton;
@@ -328,7 +328,7 @@ public class PlayerMove : MonoBehaviour {
 							// is over, in the check below.
 							transform.parent = ladder.transform;
 							ladder = null;
-							lastLaderPosition = transform.position.y;
+							lastLadderPosition = transform.position.y;
 							climbing = false;
 
 							playerCamera.horizontalFixation = false;
@@ -350,17 +350,17 @@ public class PlayerMove : MonoBehaviour {
 						// A new rung step starts only once the Lerp has brought the player within
 						// 0.01 of the target height. Each step moves the target by
 						// ladderClimbLength, 0.48 by default.
-						if(Mathf.Abs(transform.position.y - lastLaderPosition) < 0.01){
+						if(Mathf.Abs(transform.position.y - lastLadderPosition) < 0.01){
 							climbing = false;
 							if(v > 0.1){
 								climbing = true;
-								lastLaderPosition += ladderClimbLength;
+								lastLadderPosition += ladderClimbLength;
 								anim.SetTrigger("Climb");
 								anim.SetBool("ClimbHeadDown", false);
 								anim.SetBool("ClimbHeadUp", true);
 							}else if(v < -0.1){
 								climbing = true;
-								lastLaderPosition -= ladderClimbLength;
+								lastLadderPosition -= ladderClimbLength;
 								anim.SetTrigger("Climb");
 								anim.SetBool("ClimbHeadUp", false);
 								anim.SetBool("ClimbHeadDown", true);
@@ -376,7 +376,7 @@ public class PlayerMove : MonoBehaviour {
 							// The Lerp factor climbSpeed * deltaTime is a fraction of the
 							// remaining gap covered each step, so the approach slows down near the
 							// target.
-							transform.position = Vector3.Lerp(transform.position, new Vector3(transform.position.x, lastLaderPosition, transform.position.z), climbSpeed * Time.deltaTime);
+							transform.position = Vector3.Lerp(transform.position, new Vector3(transform.position.x, lastLadderPosition, transform.position.z), climbSpeed * Time.deltaTime);
 						}
 					}else if(!onLadder){
 						if(crouching){
@@ -1070,7 +1070,7 @@ public class PlayerMove : MonoBehaviour {
 				Invoke("FadeIn", dieOffset - 0.4f);
 				PlayerPrefs.SetInt("Reload", 1);
 				Invoke("ReloadLevel", dieOffset);
-				InGameMenuButton.enebledMenu = false;
+				InGameMenuButton.enabledMenu = false;
 			}
 		}
 	}

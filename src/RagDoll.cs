@@ -56,19 +56,19 @@ public class RagDoll : MonoBehaviour {
 		rightLegBottom.transform.parent = body.transform.parent;
 
 		//turn on ragdoll
-		bodyPartToRegDoll (head);
-		bodyPartToRegDoll (body, false);
+		bodyPartToRagDoll (head);
+		bodyPartToRagDoll (body, false);
 		DragByTouch dbt = body.GetComponent<DragByTouch> ();
 		if (dbt)
 			dbt.enabled = true;
-		bodyPartToRegDoll (leftHand);
-		bodyPartToRegDoll (leftHandBottom);
-		bodyPartToRegDoll (rightHand);
-		bodyPartToRegDoll (rightHandBottom);
-		bodyPartToRegDoll (leftLeg);
-		bodyPartToRegDoll (leftLegBottom);
-		bodyPartToRegDoll (rightLeg);
-		bodyPartToRegDoll (rightLegBottom);
+		bodyPartToRagDoll (leftHand);
+		bodyPartToRagDoll (leftHandBottom);
+		bodyPartToRagDoll (rightHand);
+		bodyPartToRagDoll (rightHandBottom);
+		bodyPartToRagDoll (leftLeg);
+		bodyPartToRagDoll (leftLegBottom);
+		bodyPartToRagDoll (rightLeg);
+		bodyPartToRagDoll (rightLegBottom);
 		// The body goes to layer 20 while limbs go to 18. Weapon pushes both layers.
 		body.layer = 20;
 
@@ -97,7 +97,7 @@ public class RagDoll : MonoBehaviour {
 		}
 	}
 
-	private void bodyPartToRegDoll(GameObject part, bool notbody = true){
+	private void bodyPartToRagDoll(GameObject part, bool notbody = true){
 		// For a model with negative x scale, each part's x scale, x position and z rotation are
 		// flipped so it keeps its on-screen pose under physics.
 		if (transform.localScale.x < 0.0f) {

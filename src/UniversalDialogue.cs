@@ -97,7 +97,7 @@ public class UniversalDialogue : MonoBehaviour {
 							if(activateAfterDialogue){
 								activateAfterDialogue.SetActive(true);	
 							}
-							InGameMenuButton.enebledMenu = true;
+							InGameMenuButton.enabledMenu = true;
 							Destroy(gameObject);
 						}
 					}
@@ -107,7 +107,7 @@ public class UniversalDialogue : MonoBehaviour {
 	}
 	
 	void ShowNextDialogue(){
-		InGameMenuButton.enebledMenu = false;
+		InGameMenuButton.enabledMenu = false;
 		pm.blockInput = true;
 		lastBubble = DialogueUnits[curStringsIndex].bubble;
 		lastBubble.enabled = true;

@@ -13,7 +13,7 @@ public abstract class Host : IDisposable
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
 		Appodeal.Reset();
-		InGameMenuButton.enebledMenu = true;
+		InGameMenuButton.enabledMenu = true;
 	}
 
 	/// <summary>No script may have thrown unless the test took the exception.</summary>

@@ -147,7 +147,7 @@ public class InGameMenuTests : LevelHost
 	{
 		BuildLevel();
 		EngineLoop.Step();
-		InGameMenuButton.enebledMenu = false;
+		InGameMenuButton.enabledMenu = false;
 		Press(KeyCode.Escape);
 		Tap(OnText(menuButton.transform));
 		Assert.False(menu.activeSelf);

@@ -85,7 +85,7 @@ public class LevelTests : LevelHost
 		EngineLoop.Step();
 		Assert.Equal("You can JUMP over this box.", Said);
 		Assert.Equal(-2, bubble.offsetX);
-		Assert.False(InGameMenuButton.enebledMenu);
+		Assert.False(InGameMenuButton.enabledMenu);
 		TapBubble();
 		Assert.True(gui.jumpButton.gameObject.activeSelf);
 		Assert.False(player.blockInput);
@@ -117,7 +117,7 @@ public class LevelTests : LevelHost
 		TapBubble();
 		Assert.True(gui.crouchButton.gameObject.activeSelf);
 		Assert.False(player.blockInput);
-		Assert.True(InGameMenuButton.enebledMenu);
+		Assert.True(InGameMenuButton.enabledMenu);
 	}
 
 	[Fact]
@@ -926,7 +926,7 @@ public class LevelTests : LevelHost
 		Trigger(back, player);
 		EngineLoop.Step();
 		Assert.StartsWith("Where do you think", Said);
-		Assert.False(InGameMenuButton.enebledMenu);
+		Assert.False(InGameMenuButton.enabledMenu);
 		float x = player.transform.position.x;
 		TapBubble();
 		EngineLoop.Run(1);
@@ -935,7 +935,7 @@ public class LevelTests : LevelHost
 		Assert.True(player.blockInput);
 		EngineLoop.Run(0.52f);
 		Assert.False(player.blockInput);
-		Assert.True(InGameMenuButton.enebledMenu);
+		Assert.True(InGameMenuButton.enabledMenu);
 
 		Level9EndGame end = Make<Level9EndGame>("End");
 		end.pm = player;

@@ -507,7 +507,7 @@ public class PlayerTests : LevelHost
 		player.Die(100, 200);
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.Equal(1, PlayerPrefs.GetInt("Reload"));
-		Assert.False(InGameMenuButton.enebledMenu);
+		Assert.False(InGameMenuButton.enabledMenu);
 		Assert.False(anim.enabled);
 		Assert.False(ragDoll.head.rigidbody2D.isKinematic);
 		Assert.Equal(18, ragDoll.head.layer);

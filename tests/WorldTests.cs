@@ -415,7 +415,7 @@ public class WorldTests : LevelHost
 		EngineLoop.Step();
 		Trigger(talk, player);
 		Assert.True(player.blockInput);
-		Assert.False(InGameMenuButton.enebledMenu);
+		Assert.False(InGameMenuButton.enabledMenu);
 		Assert.False(talk.GetComponent<BoxCollider2D>().enabled);
 		EngineLoop.Step();
 		Assert.Equal("Hello.", GUI.labels.Single().Value);
@@ -434,7 +434,7 @@ public class WorldTests : LevelHost
 		Assert.Equal(-2, bubble.offsetX);
 		Tap(cam.WorldToScreenPoint(bubble.bubbleWorldPos));
 		Assert.False(player.blockInput);
-		Assert.True(InGameMenuButton.enebledMenu);
+		Assert.True(InGameMenuButton.enabledMenu);
 		Assert.True(talk.activateAfterDialogue.activeSelf);
 		Assert.Empty(GUI.labels);
 		Assert.False(talk);
