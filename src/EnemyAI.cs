@@ -828,7 +828,7 @@ public class EnemyAI : MonoBehaviour {
 
 	}
 
-	public void Die(float xForce = 0, float yForce = 0, bool sk = false){
+	public void Die(float xForce = 0, float yForce = 0, bool silentKill = false){
 
 		// The dead flag makes later hits and crushes do nothing.
 		if(!dead){
@@ -836,9 +836,9 @@ public class EnemyAI : MonoBehaviour {
 			GameObject fieldOfReaction = transform.FindChild("FieldOfReaction").gameObject;
 			fieldOfReaction.GetComponent<SearchingPlayer>().enabled = false;
 			fieldOfReaction.SetActive(false);
-			GameObject silentKill = transform.FindChild("SilentKill").gameObject;
-			silentKill.GetComponent<SilentKill>().enabled = false;
-			silentKill.SetActive(false);
+			GameObject silentKillArea = transform.FindChild("SilentKill").gameObject;
+			silentKillArea.GetComponent<SilentKill>().enabled = false;
+			silentKillArea.SetActive(false);
 			circleCollider.enabled = false;
 			boxCollider.enabled = false;
 
@@ -851,7 +851,7 @@ public class EnemyAI : MonoBehaviour {
 				DropHelm();
 			}
 			
-			if(sk && !woreHelm){
+			if(silentKill && !woreHelm){
 				player.GetComponent<PlayerMove>().playerCamera.ChangeTargetAndReturn(transform.FindChild("Model/Body"), 1.2f);
 				// Slow motion is set only for a silent kill without a helm.
 				Time.timeScale = 0.39f;
@@ -860,7 +860,7 @@ public class EnemyAI : MonoBehaviour {
 				punchSound.Play();
 			}
 			
-			ragDoll.MakeRagDoll(xForce, yForce, sk);
+			ragDoll.MakeRagDoll(xForce, yForce, silentKill);
 			
 			CancelInvoke("SearchPlayer");
 			CancelInvoke("Shoot");

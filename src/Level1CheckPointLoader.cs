@@ -43,11 +43,11 @@ public class Level1CheckPointLoader : MonoBehaviour
 	void Awake () 
 	{
 		// Missing key reads as 0, meaning a fresh start with nothing removed.
-		int CheckPointVariable=PlayerPrefs.GetInt("checkPoint",0);
+		int checkpoint=PlayerPrefs.GetInt("checkPoint",0);
 
 		// Checkpoint 1 and later: the intro objects are gone and the camera takes the elevator
 		// trigger's settings.
-		if(CheckPointVariable>0)
+		if(checkpoint>0)
 	   {
 			Destroy(ships);
 			Destroy(JumpTrigger);
@@ -73,7 +73,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 	
 		// Checkpoint 2 and later: reproduces the state after the pipe has fallen and the acid has
 		// been shut off.
-		if(CheckPointVariable>1)
+		if(checkpoint>1)
 	   {
 			Destroy(PipeTrigger);
 			Destroy(RobotTrigger);
@@ -102,7 +102,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 	
 		// Only one of these branches runs; each places the player and the elevator floor for that
 		// checkpoint.
-		if(CheckPointVariable==1)
+		if(checkpoint==1)
 		{	
 			player.transform.localScale=new Vector3(1,player.transform.localScale.y,player.transform.localScale.z);
 			
@@ -117,7 +117,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			
 			Destroy(talkTrigger);
 		}
-		else if(CheckPointVariable==2)
+		else if(checkpoint==2)
 		{
 			player.transform.position=CheckPoint2.transform.position;
 			
@@ -129,7 +129,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			
 			Invoke("HideStrikeButton",0.2f);
 		}
-			else if(CheckPointVariable==3)
+			else if(checkpoint==3)
 		{
 			player.transform.position=CheckPoint3.transform.position;
 			
@@ -146,7 +146,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 			
 			Destroy(geneticTrigger);
 		}
-		else if(CheckPointVariable==4)
+		else if(checkpoint==4)
 		{	
 			player.transform.localScale=new Vector3(1,player.transform.localScale.y,player.transform.localScale.z);
 
@@ -169,11 +169,11 @@ public class Level1CheckPointLoader : MonoBehaviour
 			
 			// Checkpoints 1 and 4 hide no strike button; checkpoint 1 keeps this loader alive,
 			// while 2 to 4 destroy it after the delay.
-			Invoke("DestroyGM",0.2f);
+			Invoke("DestroyLoader",0.2f);
 		}
 	}
 	
-	void DestroyGM()
+	void DestroyLoader()
 	{
 		Destroy(gameObject);
 	}
@@ -181,7 +181,7 @@ public class Level1CheckPointLoader : MonoBehaviour
 	void HideStrikeButton()
 	{
 		gm.hideStrikeButton();
-		DestroyGM();
+		DestroyLoader();
 	}
 	
 	void HideRobotButton()

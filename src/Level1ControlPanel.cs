@@ -45,9 +45,9 @@ public class Level1ControlPanel : MonoBehaviour
 			{
 				if(tap.phase==TouchPhase.Began)
 				{
-					var TouchPosition=Camera.main.ScreenToWorldPoint(new Vector3(tap.position.x,tap.position.y,0));
+					var touchPosition=Camera.main.ScreenToWorldPoint(new Vector3(tap.position.x,tap.position.y,0));
 					// A touch within 2.7 world units of the display counts as pressing it.
-					if(Vector2.Distance(TouchPosition,display.position)<2.7f)
+					if(Vector2.Distance(touchPosition,display.position)<2.7f)
 					{
 						touched=true;
 					}

@@ -16,9 +16,9 @@ public class Level1EndTrigger : MonoBehaviour {
 		// otherwise.
     	currentLevel=int.Parse(Application.loadedLevelName.Substring(5));
     
-    	int maxlvl=PlayerPrefs.GetInt("levelsPassed",0);
+    	int levelsPassed=PlayerPrefs.GetInt("levelsPassed",0);
         // levelsPassed only ever increases.
-        if(currentLevel>maxlvl)
+        if(currentLevel>levelsPassed)
         {
         	PlayerPrefs.SetInt("levelsPassed",currentLevel);
         }

@@ -11,7 +11,7 @@ public class Level2CheckPointLoader : MonoBehaviour
 		
 		void Awake () 
 		{	
-			int CheckPointVariable=PlayerPrefs.GetInt("checkPoint",0);
+			int checkpoint=PlayerPrefs.GetInt("checkPoint",0);
 			
 			// The player always faces right on load, whatever the checkpoint.
 			player.transform.localScale=new Vector3(1,player.transform.localScale.y,player.transform.localScale.z);
@@ -22,7 +22,7 @@ public class Level2CheckPointLoader : MonoBehaviour
 			if(reload==1)
 				Destroy(StartDialogue);
 		
-			if(CheckPointVariable==1)
+			if(checkpoint==1)
 			{
 				player.transform.position=CheckPoint1.transform.position;
 				Destroy(CheckPoint1);
@@ -32,7 +32,7 @@ public class Level2CheckPointLoader : MonoBehaviour
 				if(reload!=1)
 					Destroy(StartDialogue);
 			}
-			else if(CheckPointVariable==2)
+			else if(checkpoint==2)
 			{
 				// Checkpoint 2 also removes checkpoint 1 so it cannot save again; its enemies
 				// stay.

@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class Level3ShootingEnemies : MonoBehaviour {
 	
-	EnemyAI ea;
+	EnemyAI enemyAI;
 	public float startTime;
 	
 	void Start(){
-		ea = GetComponent<EnemyAI>();
+		enemyAI = GetComponent<EnemyAI>();
 		Invoke("Cycle", startTime);
-		ea.Crouch();
+		enemyAI.Crouch();
 	}
 	
 	/// <summary>
@@ -16,7 +16,7 @@ public class Level3ShootingEnemies : MonoBehaviour {
 	/// 6.3 s.
 	/// </summary>
 	void Cycle(){
-		ea.Crouch();
+		enemyAI.Crouch();
 		Invoke("StandUp", 5);		
 		
 		// This picks a 4-, 3- or 5-shot burst, each about a third of the time.
@@ -47,10 +47,10 @@ public class Level3ShootingEnemies : MonoBehaviour {
 	}
 	
 	void Shoot(){
-		ea.ShootHidence();
+		enemyAI.ShootHidence();
 	}
 	
 	void StandUp(){
-		ea.StandUp();
+		enemyAI.StandUp();
 	}
 }

@@ -246,23 +246,23 @@ public class PlayerMove : MonoBehaviour {
 				notRobotLookAgainKey = false;
 			}
 
-			bool b = RobotLookButton.pressed;
-			if(!b) {
-				b = Input.GetKey(KeyCode.RightControl);
+			bool robotKey = RobotLookButton.pressed;
+			if(!robotKey) {
+				robotKey = Input.GetKey(KeyCode.RightControl);
 			}
 
-			if(!notRobotLookAgainKey && !b) {
+			if(!notRobotLookAgainKey && !robotKey) {
 				notRobotLookAgainKey = true;
 			}
 
 			// The toggle is ignored while on a ladder or while the drone is returning.
-			if(!robotComebacking && b && notRobotLookAgainKey && !onLadder){
+			if(!robotComebacking && robotKey && notRobotLookAgainKey && !onLadder){
 				// A held key toggles once; it has to be released before the next toggle.
 				notRobotLookAgainKey = false;
-				if(robotLook && b){
+				if(robotLook && robotKey){
 					robotLook = false;
 
-				}else if(!robotLook && b){
+				}else if(!robotLook && robotKey){
 					robotLook = true;
 				}
 			}

@@ -41,7 +41,7 @@ public class RagDoll : MonoBehaviour {
 		FlipJoint (rightLegBottom);
 	}
 
-	public void MakeRagDoll(float xForce = 0.0f, float yForce = 0.0f, bool sk = false){
+	public void MakeRagDoll(float xForce = 0.0f, float yForce = 0.0f, bool silentKill = false){
 		// The root goes kinematic and the Animator stops, so neither drives the limbs once physics
 		// takes over.
 		rigidbody2D.isKinematic = true;
@@ -84,7 +84,7 @@ public class RagDoll : MonoBehaviour {
 			body.rigidbody2D.AddForce (new Vector2 (xForce, yForce));
 		
 		//Silent kill animation
-		if (sk) {
+		if (silentKill) {
 			// Expects a Meat child under the body and a BloodFromStrike prefab under Resources.
 			Transform whatMeat = body.transform.FindChild("Meat");
 			whatMeat.renderer.enabled = true;
