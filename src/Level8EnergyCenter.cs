@@ -35,7 +35,7 @@ public class Level8EnergyCenter : MonoBehaviour {
 		// local, which is 0.4 in the world.
 		exp.transform.localScale = 0.5f * exp.transform.localScale;
 		exp.GetComponent<CircleCollider2D> ().radius = exp.GetComponent<CircleCollider2D> ().radius*0.4f/0.5f;
-		exp.transform.position = new Vector3 (transform.position.x,transform.position.y,transform.position.z);
+		exp.transform.position = transform.position;
 		damageCount++;
 		// The third core destroyed starts the ending. Input stays blocked until End runs 3.5 s
 		// later.

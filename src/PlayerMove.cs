@@ -259,12 +259,7 @@ public class PlayerMove : MonoBehaviour {
 			if(!robotComebacking && robotKey && notRobotLookAgainKey && !onLadder){
 				// A held key toggles once; it has to be released before the next toggle.
 				notRobotLookAgainKey = false;
-				if(robotLook && robotKey){
-					robotLook = false;
-
-				}else if(!robotLook && robotKey){
-					robotLook = true;
-				}
+				robotLook = !robotLook;
 			}
 		}
 	}
