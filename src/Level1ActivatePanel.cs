@@ -63,51 +63,51 @@ public class Level1ActivatePanel : MonoBehaviour {
 	}
 
 	void ActivatePanel1(){
-		Transform p1 = panel.transform.FindChild ("PointLight1");
-		p1.GetComponent<Light> ().color = Color.green;
-		p1.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
-		p1.GetComponent<Light> ().intensity = 8.0f;
-		p1.GetComponent<LightBlinking> ().enabled = false;
+		Transform pointLight = panel.transform.FindChild ("PointLight1");
+		pointLight.GetComponent<Light> ().color = Color.green;
+		pointLight.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
+		pointLight.GetComponent<Light> ().intensity = 8.0f;
+		pointLight.GetComponent<LightBlinking> ().enabled = false;
 		panel.audio.Play (); 
 		Invoke ("ActivatePanel2", 1.0f);
 	}
 
 	void ActivatePanel2(){
-		Transform p1 = panel.transform.FindChild ("PointLight2");
-		p1.GetComponent<Light> ().color = Color.green;
-		p1.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
-		p1.GetComponent<Light> ().intensity = 8.0f;
-		p1.GetComponent<LightBlinking> ().enabled = false;
+		Transform pointLight = panel.transform.FindChild ("PointLight2");
+		pointLight.GetComponent<Light> ().color = Color.green;
+		pointLight.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
+		pointLight.GetComponent<Light> ().intensity = 8.0f;
+		pointLight.GetComponent<LightBlinking> ().enabled = false;
 		panel.audio.Play ();
 		Invoke ("ActivatePanel3", 1.0f);
 	}
 
 	void ActivatePanel3(){
-		Transform p1 = panel.transform.FindChild ("PointLight3");
-		p1.GetComponent<Light> ().color = Color.green;
-		p1.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
-		p1.GetComponent<Light> ().intensity = 8.0f;
-		p1.GetComponent<LightBlinking> ().enabled = false;
+		Transform pointLight = panel.transform.FindChild ("PointLight3");
+		pointLight.GetComponent<Light> ().color = Color.green;
+		pointLight.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
+		pointLight.GetComponent<Light> ().intensity = 8.0f;
+		pointLight.GetComponent<LightBlinking> ().enabled = false;
 		panel.audio.Play ();
 		Invoke ("ActivatePanel4", 1.0f);
 	}
 
 	void ActivatePanel4(){
-		Transform p1 = panel.transform.FindChild ("PointLight4");
-		p1.GetComponent<Light> ().color = Color.green;
-		p1.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
-		p1.GetComponent<Light> ().intensity = 8.0f;
-		p1.GetComponent<LightBlinking> ().enabled = false;
+		Transform pointLight = panel.transform.FindChild ("PointLight4");
+		pointLight.GetComponent<Light> ().color = Color.green;
+		pointLight.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
+		pointLight.GetComponent<Light> ().intensity = 8.0f;
+		pointLight.GetComponent<LightBlinking> ().enabled = false;
 		panel.audio.Play ();
 		Invoke ("ActivatePanel5", 1.0f);
 	}
 
 	void ActivatePanel5(){
-		Transform p1 = panel.transform.FindChild ("PointLight5");
-		p1.GetComponent<Light> ().color = Color.green;
-		p1.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
-		p1.GetComponent<Light> ().intensity = 8.0f;
-		p1.GetComponent<LightBlinking> ().enabled = false;
+		Transform pointLight = panel.transform.FindChild ("PointLight5");
+		pointLight.GetComponent<Light> ().color = Color.green;
+		pointLight.FindChild ("Sprite").GetComponent<SpriteRenderer> ().enabled = true;
+		pointLight.GetComponent<Light> ().intensity = 8.0f;
+		pointLight.GetComponent<LightBlinking> ().enabled = false;
 		panel.audio.Play ();
 		blockKey = false;
 		// The panel's collider turns on only after all five lights are lit.
