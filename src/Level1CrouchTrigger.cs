@@ -46,7 +46,7 @@ public class Level1CrouchTrigger : MonoBehaviour {
 				SpeechBubble s = robot.GetComponent<SpeechBubble>();
 				Vector3 tapPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
 				if(Vector2.Distance(tapPoint, s.bubbleWorldPos) < 6){
-					robot.GetComponent<SpeechBubble>().enabled = false;
+					s.enabled = false;
 					pm.blockInput = false;
 					gm.showCrouchButton();
 					gm.PulseCrouchButtonSomeTime(3f);

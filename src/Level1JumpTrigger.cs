@@ -43,7 +43,7 @@ public class Level1JumpTrigger : MonoBehaviour {
 				// The touch must end within 6 world units of the bubble. Touches ending elsewhere
 				// are ignored.
 				if(Vector2.Distance(tapPoint, s.bubbleWorldPos) < 6){
-					robot.GetComponent<SpeechBubble>().enabled = false;
+					s.enabled = false;
 					pm.blockInput = false;
 					gm.showJumpButton();
 					gm.PulseJumpButtonSomeTime(3f);

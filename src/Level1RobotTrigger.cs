@@ -48,7 +48,7 @@ public class Level1RobotTrigger : MonoBehaviour {
 				SpeechBubble s = robot.GetComponent<SpeechBubble>();
 				Vector3 tapPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
 				if(Vector2.Distance(tapPoint, s.bubbleWorldPos) < 6){
-					robot.GetComponent<SpeechBubble>().enabled = false;
+					s.enabled = false;
 					pm.blockInput = false;
 					gm.showRobotButton();
 					gm.PulseRobotButtonSomeTime(3f);
@@ -69,7 +69,7 @@ public class Level1RobotTrigger : MonoBehaviour {
 					SpeechBubble s = robot.GetComponent<SpeechBubble>();
 					Vector3 tapPoint = Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
 					if(Vector2.Distance(tapPoint, s.bubbleWorldPos) < 6){
-						robot.GetComponent<SpeechBubble>().enabled = false;
+						s.enabled = false;
 						Invoke("ShowDialogue2", 0.1f);
 						// Clearing activity stops this first-stage handler. The 0.1 second delay
 						// keeps the same touch from also closing the second bubble.

@@ -43,11 +43,11 @@ public class Level1StartDialogue : MonoBehaviour {
 							touch1 = true;
 							// Taps stay ignored until the second bubble appears 0.1 seconds later.
 							noTouch = true;
-							robot.GetComponent<SpeechBubble>().enabled = false;
+							s.enabled = false;
 							Invoke("ShowDialogue2", 0.1f);
 						}else if(!touch2){
 							touch2 = true;
-							robot.GetComponent<SpeechBubble>().enabled = false;
+							s.enabled = false;
 							robot.transform.localScale = new Vector3(-robot.transform.localScale.x, robot.transform.localScale.y, robot.transform.localScale.z);
 							// noTouch is not set here. The touch2 flag alone stops further taps
 							// from doing anything.

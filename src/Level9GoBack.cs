@@ -40,7 +40,7 @@ public class Level9GoBack : MonoBehaviour {
 					// Vector2 drops z, so only the x and y distance from the bubble counts. An
 					// ended touch within 6 units dismisses it.
 					if (Vector2.Distance (pressPos, cs.bubbleWorldPos) < 6.0f) {
-						robot.GetComponent<SpeechBubble> ().enabled = false;
+						cs.enabled = false;
 						// The player is turned to direction 1 and walked at walkSpeed for 1.5 s.
 						// Input and the in-game menu stay off until then.
 						pm.CheckAndTurn(1);
