@@ -65,8 +65,6 @@ public class Bullet : MonoBehaviour {
 			// Layer 18 is the layer DropObj gives to dropped rifles and helms, so shot gear gets
 			// knocked and bleeds.
 			GameObject blood = (GameObject)Instantiate(Resources.Load("BloodFromBullet"));
-			blood.transform.position = transform.position;
-			blood.transform.localRotation = Quaternion.identity;
 			//from left to right
 			if((startPosition.x - 5f*scale) < c.collider.transform.position.x){
 				c.collider.rigidbody2D.AddForce(new Vector2(2000f,0));
